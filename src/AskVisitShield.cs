@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class AskVisitShield : MonoBehaviour 
+{
+	public Sprite[] shields = new Sprite[10];
+	
+	void Start () 
+	{
+		string shieldPlayedEnabled = PlayerPrefs.GetString("Visit");
+		if(shieldPlayedEnabled == string.Empty)
+		{
+			shieldPlayedEnabled = "Brazil";
+		}
+		else
+		{
+			// The sprite whose asset name equals the stored "Visit" value replaces the renderer's
+			// sprite. If no sprite matches, the sprite stays as it was.
+			foreach(Sprite s in shields)
+			{
+				if(s.name == shieldPlayedEnabled)
+				{
+					GetComponent<SpriteRenderer>().sprite = s;
+				}
+			}
+		}
+	}
+	
+	void Update () 
+	{
+	}
+}

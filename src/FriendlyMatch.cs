@@ -1,0 +1,35 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+public class FriendlyMatch : MonoBehaviour 
+{	
+	void Awake () 
+	{
+	}
+	
+	// Use this for initialization
+	void Start () 
+	{
+	}
+	
+	// Update is called once per frame
+	void Update () 
+	{	
+	}
+
+	public void OnClick() 
+	{
+		// The competition kind is stored before the scene load so the next scene can read it.
+		PlayerPrefs.SetString ("KindCompetition", "Friendly");
+		StartCoroutine (LoadScene ("Arena_Scene"));
+	}
+
+	IEnumerator LoadScene(string _name) 
+	{
+		yield return new WaitForSeconds(0.1f);
+		Application.LoadLevel (_name);
+	}
+	
+	void Nothing () {}
+}
