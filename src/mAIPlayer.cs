@@ -218,7 +218,7 @@ public class mAIPlayer : mAIInterface
 	/// </summary>
 	public override void ControlUpdate()
 	{
-		if (mBallStateManager.instance.GetState () == BallState.LOOSE_BALL)
+		if (mBallStateManager.instance.GetState () == mBallStateManager.Ball_State.Free)
 		{
 			if (_mState == AI_State.BALL_FREE)
 			{

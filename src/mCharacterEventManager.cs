@@ -149,18 +149,18 @@ public class mCharacterEventManager : MonoBehaviour {
                     mPlayerControl pTarget = mArenaController.instance.GetOnlinePlayer(online_Pass_ID);
                     player.SetBarPosition(0f);
                     player.SetPickUpTimer();
-                    mArenaController.instance.Ball.ChangeOwner(null);
+                    mArenaController.instance.Ball.ChangeOwner(null, false);
                     mArenaController.instance.Ball.transform.position = online_Ball_Pass_Release_Point;
                     Vector3 directionOfPass = (pTarget.transform.position - mArenaController.instance.Ball.transform.position).normalized;
                     float _Dist = (pTarget.transform.position - mArenaController.instance.Ball.transform.position).magnitude;
                     // Only vertical lift is set from distance. For 10 units: 10 * 1.44 = 14.4, so
                     // the upward speed is 1.8.
                     float launch_Speed = _Dist * 1.44f;
-                    mArenaController.instance.Ball.SetVelocity(new Vector3(0, launch_Speed / (8f), 0));
+                    mArenaController.instance.Ball.SetVelocity(new Vector3(0, launch_Speed / (8f), 0), false);
                     mArenaController.instance.Ball.passingDest = pTarget.transform;
                     mArenaController.instance.Ball.passingPlayer = pTarget.gameObject;
-                    pTarget.stateManager.SetState(mPlayerStateManager.Player_State.WAITING_FOR_PASS);
-                    mBallStateManager.instance.SetState(mBallStateManager.Ball_State.Passing);
+                    pTarget.stateManager.SetState(mPlayerStateManager.Player_State.WAITING_FOR_PASS, false);
+                    mBallStateManager.instance.SetState(mBallStateManager.Ball_State.Passing, false);
                     Online_Pass = false;
                 }
             }
@@ -171,7 +171,7 @@ public class mCharacterEventManager : MonoBehaviour {
                 }
                 player.SetBarPosition(0f);
                 player.SetPickUpTimer();
-                mArenaController.instance.Ball.ChangeOwner(null);
+                mArenaController.instance.Ball.ChangeOwner(null, false);
                 mArenaController.instance.Ball.Charge_Percent = online_Ball_Charge_Percent;
                 mArenaController.instance.Ball.transform.position = online_Ball_Shoot_Release_Point;
                 // Uses a point at the target's height, so _Dist is the horizontal distance only.
@@ -179,11 +179,11 @@ public class mCharacterEventManager : MonoBehaviour {
                 Vector3 directionOfShot = (online_Shot_Target - _zeroShotTarget).normalized;
                 float _Dist = (online_Shot_Target - _zeroShotTarget).magnitude;
                 float launch_Speed = _Dist * 1.44f;
-                mArenaController.instance.Ball.SetVelocity(new Vector3(0, launch_Speed / (8f), 0));
+                mArenaController.instance.Ball.SetVelocity(new Vector3(0, launch_Speed / (8f), 0), false);
                 mArenaController.instance.Ball.shootingDest = online_Shot_Target;
                 mArenaController.instance.Ball.releasePosition = online_Ball_Shoot_Release_Point;
-                mBallStateManager.instance.SetState(mBallStateManager.Ball_State.Shot);
-                mBallStateManager.instance.SetState(mBallStateManager.Ball_State.Shot);
+                mBallStateManager.instance.SetState(mBallStateManager.Ball_State.Shot, false);
+                mBallStateManager.instance.SetState(mBallStateManager.Ball_State.Shot, false);
                 Online_Shoot = false;
             }
         }
@@ -301,7 +301,7 @@ public class mCharacterEventManager : MonoBehaviour {
         }
         player.SetBarPosition(0);
         player.SetPickUpTimer();
-        mArenaController.instance.Ball.ChangeOwner(null);
+        mArenaController.instance.Ball.ChangeOwner(null, false);
         mArenaController.instance.Ball.transform.position = ball_Release_Point;
         // Uses the target's height at the ball's x and z, so the distance below is horizontal
         // only.
@@ -309,10 +309,10 @@ public class mCharacterEventManager : MonoBehaviour {
         Vector3 directionOfShot = (target - tarN).normalized;
         float _Dist = (target - tarN).magnitude;
         float launch_Speed = _Dist * 1.44f;
-        mArenaController.instance.Ball.SetVelocity(new Vector3(0, launch_Speed / (8f), 0));
+        mArenaController.instance.Ball.SetVelocity(new Vector3(0, launch_Speed / (8f), 0), false);
         mArenaController.instance.Ball.shootingDest = target;
         mArenaController.instance.Ball.releasePosition = ball_Release_Point;
-        mBallStateManager.instance.SetState(mBallStateManager.Ball_State.Shot);
+        mBallStateManager.instance.SetState(mBallStateManager.Ball_State.Shot, false);
     }
 
     public void StartPass() {
@@ -360,17 +360,17 @@ public class mCharacterEventManager : MonoBehaviour {
         if (player.stateManager.GetState() != mPlayerStateManager.Player_State.PASSING) {
             return;
         }
-        pass_Target.stateManager.SetState(mPlayerStateManager.Player_State.WAITING_FOR_PASS);
+        pass_Target.stateManager.SetState(mPlayerStateManager.Player_State.WAITING_FOR_PASS, false);
         player.SetBarPosition(0);
         player.SetPickUpTimer();
-        mArenaController.instance.Ball.ChangeOwner(null);
+        mArenaController.instance.Ball.ChangeOwner(null, false);
         Vector3 directionOfPass = (pass_Target.transform.position - mArenaController.instance.Ball.transform.position).normalized;
         float _Dist = (pass_Target.transform.position - mArenaController.instance.Ball.transform.position).magnitude;
         float launch_Speed = _Dist * 1.44f;
-        mArenaController.instance.Ball.SetVelocity(new Vector3(0, launch_Speed / (8f), 0));
+        mArenaController.instance.Ball.SetVelocity(new Vector3(0, launch_Speed / (8f), 0), false);
         mArenaController.instance.Ball.passingDest = pass_Target.transform;
         mArenaController.instance.Ball.passingPlayer = pass_Target.gameObject;
-        mBallStateManager.instance.SetState(mBallStateManager.Ball_State.Passing);
+        mBallStateManager.instance.SetState(mBallStateManager.Ball_State.Passing, false);
         mArenaController.instance.Ball.transform.position = ball_Release_Point;
     }
 

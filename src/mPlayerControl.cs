@@ -243,7 +243,7 @@ public class mPlayerControl : Photon.MonoBehaviour {
 		}
 
 		stateManager.Set_Tackle_Data(transform.position, tackle_End, collision_Height, collision_Duration, hitTime);
-		stateManager.SetState(mPlayerStateManager.Player_State.HIT);
+		stateManager.SetState(mPlayerStateManager.Player_State.HIT, false);
 
 		float attackPower = tackler.m_Data.m_Stats.GetTotalTackling();
 		if(mArenaController.instance.Ball.owner == gameObject){
@@ -259,7 +259,7 @@ public class mPlayerControl : Photon.MonoBehaviour {
 		}
 
 		stateManager.Set_Tackle_Data(transform.position, tackle_End, collision_Height, collision_Duration, networkTime);
-		stateManager.SetState(mPlayerStateManager.Player_State.HIT);
+		stateManager.SetState(mPlayerStateManager.Player_State.HIT, false);
 
 		float attackPower = tackler.m_Data.m_Stats.GetTotalTackling();
 		if(mArenaController.instance.Ball.owner == gameObject){
@@ -319,7 +319,7 @@ public class mPlayerControl : Photon.MonoBehaviour {
 			if(!mArenaStateManager.instance.isOnline || photonView.isMine)
 			{
 				if(cannotPickUpBallTimer <= 0){
-					mArenaController.instance.Ball.ChangeOwner(this);
+					mArenaController.instance.Ball.ChangeOwner(this, true);
 					SetAnimationTrigger("Pick_Up");
 				}
 			}
@@ -421,10 +421,10 @@ public class mPlayerControl : Photon.MonoBehaviour {
 			transform.LookAt(mArenaController.instance.Ball.GetLastOwner().transform.position);
 		}
 
-		mBallStateManager.instance.SetState(mBallStateManager.Ball_State.Deflected);
-		stateManager.SetState(mPlayerStateManager.Player_State.DEFLECTING);
+		mBallStateManager.instance.SetState(mBallStateManager.Ball_State.Deflected, false);
+		stateManager.SetState(mPlayerStateManager.Player_State.DEFLECTING, false);
 
-		mArenaController.instance.Ball.SetVelocity(deflectVelocity);
+		mArenaController.instance.Ball.SetVelocity(deflectVelocity, false);
 
 		// send deflected ball packet
 		if(mArenaStateManager.instance.isOnline){
@@ -446,7 +446,7 @@ public class mPlayerControl : Photon.MonoBehaviour {
 					if(!mArenaStateManager.instance.isOnline || photonView.isMine)
 					{
 						if(cannotPickUpBallTimer <= 0){
-							mArenaController.instance.Ball.ChangeOwner(this);
+							mArenaController.instance.Ball.ChangeOwner(this, true);
 							SetAnimationTrigger("Pick_Up");
 						}
 					}
@@ -544,32 +544,32 @@ public class mPlayerControl : Photon.MonoBehaviour {
 	[PunRPC]
 	public void Multiplayer_SetState(int state, double updateTime){
 		if(updateTime >= mBallStateManager.instance.GetLastNetworkStateTime()){
-			stateManager.SetState((mPlayerStateManager.Player_State) state);
+			stateManager.SetState((mPlayerStateManager.Player_State) state, false);
 		}
 	}
 
 	[PunRPC]
 	public void NETWORK_Clear_All(){
-		eventManager.ClearAllVariables();
+		eventManager.ClearAllVariables(false);
 	}
 
 	[PunRPC]
 	public void NETWORK_Sprint_Trigger(bool down){
 		if(down){
-			eventManager.PressSprint();
+			eventManager.PressSprint(false);
 		}
 		else{
-			eventManager.ReleaseSprint();
+			eventManager.ReleaseSprint(false);
 		}
 	}
 
 	[PunRPC]
 	public void NETWORK_Charge_Trigger(bool down){
 		if(down){
-			eventManager.StartShoot();
+			eventManager.StartShoot(false);
 		}
 		else{
-			eventManager.ReleaseShoot();
+			eventManager.ReleaseShoot(false);
 		}
 	}
 
@@ -587,13 +587,13 @@ public class mPlayerControl : Photon.MonoBehaviour {
 
 	[PunRPC]
 	public void NETWORK_Pass(int onlinePlayerID, double triggerTime, Vector3 ball_Pass_Point){
-		stateManager.SetState(PlayerState.PASSING);
+		stateManager.SetState(PlayerState.PASSING, false);
 		eventManager.TriggerOnlinePass(triggerTime, onlinePlayerID, ball_Pass_Point);
 	}
 
 	[PunRPC]
 	public void NETWORK_Shoot(double triggerTime, Vector3 shot_Target, Vector3 releasePoint, float charge_P){
-		stateManager.SetState(PlayerState.SHOOTING);
+		stateManager.SetState(PlayerState.SHOOTING, false);
 		eventManager.TriggerOnlineShoot(triggerTime, shot_Target, releasePoint, charge_P);
 	}
 

@@ -192,7 +192,7 @@ public class mPlayerStateManager : MonoBehaviour
     public void SetAI(mPlayerControl.Player_Type type)
     {
         mAIInterface _ai = null;
-        if(type == mPlayerControl.Player_Type.NORMAL_AI)
+        if(type == mPlayerControl.Player_Type.STANDARD)
         {
             _ai = new mAIPlayer(mControl);
         }

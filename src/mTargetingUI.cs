@@ -65,7 +65,7 @@ public class mTargetingUI : MonoBehaviour
 
 	void UpdateBallArrow()
 	{
-		if(mBallStateManager.instance.GetState() == mBallStateManager.BallState.PLAY_ON)
+		if(mBallStateManager.instance.GetState() == mBallStateManager.Ball_State.Free)
 		{
 			if(!Ball_Arrow.gameObject.activeSelf)
 			{
