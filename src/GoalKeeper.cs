@@ -14,7 +14,8 @@ public class GoalKeeper : MonoBehaviour
 	public float timeToThrow = 1.0f;
 	public float throwSpeed = 10.0f;
 
-	private GoalKeeper_State state = GoalKeeper_State.RESTING;
+	[HideInInspector]
+	public GoalKeeper_State state = GoalKeeper_State.RESTING;
 	private float timeInState = 0;
 
 	public void SetState(GoalKeeper_State _state)
@@ -33,14 +34,16 @@ public class GoalKeeper : MonoBehaviour
 		if (state != GoalKeeper_State.PASS_HAND)
 			return;
 
+		// The ball is held above the keeper's head and leaves from there toward the field, with
+		// physics back on.
+		Ball ball = goal.Ball;
+		ball.transform.position = transform.position + transform.forward + Vector3.up * 2;
+
 		timeInState += Time.deltaTime;
 		if (timeInState < timeToThrow)
 			return;
 
-		// The ball leaves from above the keeper's head toward the field, with physics back on.
-		Ball ball = goal.Ball;
 		ball.owner = null;
-		ball.transform.position = transform.position + transform.forward + Vector3.up * 2;
 		ball.GetComponent<Rigidbody>().isKinematic = false;
 		ball.GetComponent<Rigidbody>().velocity = (transform.forward + Vector3.up * 0.5f) * throwSpeed;
 

@@ -17,7 +17,8 @@ public class Player : MonoBehaviour
 	[HideInInspector]
 	public Vector3 initialPosition;
 
-	private Player_State state = Player_State.MOVE_AUTOMATIC;
+	[HideInInspector]
+	public Player_State state = Player_State.MOVE_AUTOMATIC;
 
 	void Start () 
 	{

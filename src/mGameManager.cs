@@ -49,6 +49,13 @@ public class mGameManager : MonoBehaviour {
             return;
         }
 
+        // The hidden references are the components on this same object.
+        fpsDisplay = GetComponent<FPSDisplay>();
+        player_Const_Data = GetComponent<mPlayerConstantData>();
+        item_Const_Data = GetComponent<mItemConstantData>();
+        card_Const_Data = GetComponent<mCardConstantData>();
+        camp_Const = GetComponent<mCampeignData>();
+
         //DEBUG ONLY
         fpsDisplay.manualSet();
 
