@@ -33,6 +33,7 @@ public static class Content
     {
         var body = go.AddComponent<Rigidbody>();
         body.constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationZ;
+        body.drag = 4f;
         var capsule = go.AddComponent<CapsuleCollider>();
         capsule.center = new Vector3(0, 1, 0);
         capsule.radius = 0.4f;

@@ -18,6 +18,7 @@ public static class Host
     public static void Start(string dataDir, int seed)
     {
         Engine.Reset();
+        FreshStatics();
         Application.persistentDataPath = dataDir;
         Directory.CreateDirectory(dataDir);
         UnityEngine.Random.InitState(seed);
@@ -26,6 +27,20 @@ public static class Host
         Engine.RegisterScene(1, "Arena_Scene", ArenaScene.Build);
         Engine.RegisterScene(2, "Football_Match", FootballScene.Build);
         Engine.LoadSceneNow(0);
+    }
+
+    // The game scripts' static fields as a new process has them: singleton instances and other
+    // references empty, values (tuning numbers, ids) as first read, so no start sees another's.
+    static Dictionary<FieldInfo, object> freshStatics;
+    static void FreshStatics()
+    {
+        Application.QuitRequested = false;
+        if (freshStatics == null)
+            freshStatics = typeof(mGameManager).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
+                .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                .Where(f => !f.IsLiteral && !f.IsInitOnly)
+                .ToDictionary(f => f, f => f.FieldType.IsValueType || f.FieldType == typeof(string) ? f.GetValue(null) : null);
+        foreach (var kv in freshStatics) kv.Key.SetValue(null, kv.Value);
     }
 
     public static void Frames(int n) { for (int i = 0; i < n && !Application.QuitRequested; i++) Engine.Frame(); }
@@ -203,6 +218,10 @@ public static class Host
         Vector2 at = new Vector2(side < 0 ? Screen.width * 0.1f : Screen.width * 0.9f, Screen.height / 2f);
         Input.SetTouches(new Touch { fingerId = 2, position = at, phase = TouchPhase.Began });
         Frames(1);
+        // a short slide toward the side first: a held touch turns the way it last moved
+        at += new Vector2(side * 20f, 0f);
+        Input.SetTouches(new Touch { fingerId = 2, position = at, deltaPosition = new Vector2(side * 20f, 0f), phase = TouchPhase.Moved });
+        Frames(1);
         for (int i = 0; i < n; i++) { Input.SetTouches(new Touch { fingerId = 2, position = at, phase = TouchPhase.Stationary }); Frames(1); }
         Input.SetTouches(new Touch { fingerId = 2, position = at, phase = TouchPhase.Ended });
         Frames(1);
@@ -230,7 +249,8 @@ public static class Host
     /// <summary>Public fields and properties of a component (materials with their colours).</summary>
     public static string Inspect(Component c)
     {
-        var sb = new System.Text.StringBuilder(PathOf(c.transform) + " " + c.GetType().Name + "\n");
+        var sb = new System.Text.StringBuilder(PathOf(c.transform) + " " + c.GetType().Name
+            + " position=" + c.transform.position + " rotation=" + c.transform.eulerAngles + "\n");
         foreach (var f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
             sb.AppendLine("  " + f.Name + " = " + Describe(f.GetValue(c)));
         foreach (var p in c.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public))

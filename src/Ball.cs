@@ -223,9 +223,9 @@ public class Ball : Photon.MonoBehaviour {
 
     [PunRPC]
     public void NETWORK_Change_Velocity(Vector3 pos, Vector3 velo, double networkTime) {
-        // Drops an incoming velocity only if it is stamped later than the last local ball event; a
-        // zero stamp means no event has been recorded yet, so the first message always applies.
-        if (Current_Ball_Event_Time != 0 && networkTime > Current_Ball_Event_Time) {
+        // Drops an incoming velocity stamped earlier than the last local ball event; a zero stamp
+        // means no event has been recorded yet, so the first message always applies.
+        if (Current_Ball_Event_Time != 0 && networkTime < Current_Ball_Event_Time) {
             return;
         }
 

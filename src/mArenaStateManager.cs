@@ -63,9 +63,9 @@ public class mArenaStateManager : MonoBehaviour {
 			mArenaController.instance.Ball.photonView.RPC("SetArenaOnlineState", PhotonTargets.Others,(int)nState);
 		}
 
-		// Entering kick-off with no opponent input player hands local control to the player at
-		// index 2 of the caller's own team.
-		if(state == InGameState.KICK_OFF && mArenaController.instance.Ball.GetOpponentInputPlayer() == null)
+		// Entering kick-off with no input player yet hands local control to the player at index 2
+		// of the caller's own team.
+		if(state == InGameState.KICK_OFF && mArenaController.instance.Ball.inputPlayer == null)
 		{
 			if(mArenaController.instance.mTeamID == 0)
 			{

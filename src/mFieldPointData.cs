@@ -86,12 +86,11 @@ public class mFieldPointData {
 
 		if(result.z > fieldPoint.transform.position.z + rZ)
 		{
-			// Rebuilt from pos, so an x clamp above is dropped when z is clamped too.
-			result = new Vector3 (pos.x, pos.y, fieldPoint.transform.position.z + rZ - 0.05f);
+			result = new Vector3 (result.x, result.y, fieldPoint.transform.position.z + rZ - 0.05f);
 		}
 		if(result.z < fieldPoint.transform.position.z - rZ)
 		{
-			result = new Vector3 (pos.x, pos.y, fieldPoint.transform.position.z - rZ + 0.05f);
+			result = new Vector3 (result.x, result.y, fieldPoint.transform.position.z - rZ + 0.05f);
 		}
 		return result;
 	}

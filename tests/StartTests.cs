@@ -15,11 +15,11 @@ static class MenuHost
         return dir;
     }
 
-    /// <summary>A fresh engine at the main menu with the splash over and a name given.</summary>
+    /// <summary>A fresh engine at the main menu with a name given.</summary>
     public static void Named(string dir)
     {
         Host.Start(dir, 1);
-        Host.Seconds(4.5f);
+        Host.Frames(1);
         if (mMainMenuController.instance.Name_Panel.activeSelf)
         {
             Host.Run("type mMainMenuController.nameField Sam");
@@ -28,6 +28,13 @@ static class MenuHost
     }
 
     public static void Call(string line) { Host.Run("call " + line); }
+
+    /// <summary>From the main menu into the locker room, past its fade.</summary>
+    public static void Locker()
+    {
+        Call("mMainMenuController ClickLockerRoom");
+        Host.Seconds(1.2f);
+    }
 
     public static mTeamData Team { get { return mDataManager.instance.GetActiveTeam(); } }
 }
@@ -63,7 +70,7 @@ public class StartTests
         var models = UnityEngine.Object.FindObjectsOfType(typeof(mPlayerControl)).Cast<mPlayerControl>().ToList();
         Assert.Equal(4, models.Count);
         for (int i = 0; i < 4; i++)
-            Assert.Equal("P0" + (i + 1) + "_Mat", models[i].meshRend.sharedMaterial.name);
+            Assert.Same(mPlayerConstantData.instance.Player_IDs["P0" + (i + 1)].mMaterial, models[i].meshRend.sharedMaterial);
         Assert.Empty(Engine.Errors);
     }
 

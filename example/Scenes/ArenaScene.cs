@@ -21,6 +21,15 @@ public static class ArenaScene
         foreach (string f in new[] { "Homefield", "Snowyfield", "Spookyfield", "Fantasyfield", "Spacyfield" })
             fields[f] = Kit.Obj(f, null, typeof(MeshRenderer));
         Kit.Obj("ShadowBall", null, typeof(MeshRenderer)).tag = "ShadowBall";
+        foreach (var (name, at, size) in new[] {
+            ("Wall_Local", new Vector3(19.5f, 2, 0), new Vector3(1, 4, 22)), ("Wall_Visitor", new Vector3(-19.5f, 2, 0), new Vector3(1, 4, 22)),
+            ("Wall_Left", new Vector3(0, 2, -10.5f), new Vector3(40, 4, 1)), ("Wall_Right", new Vector3(0, 2, 10.5f), new Vector3(40, 4, 1)) })
+        {
+            var wall = Kit.Add<BoxCollider>(name);
+            wall.gameObject.tag = "Scenary";
+            wall.transform.position = at;
+            wall.size = size;
+        }
 
         Transform Spot(string name, float x, float z, float yaw, float y = 0f)
         {
@@ -178,6 +187,7 @@ public static class ArenaScene
         chat.panel = Kit.Obj("Chat_Panel", canvas);
         chat.chat_Ref = Kit.Sprite("Chat");
         chat.back_Ref = Kit.Sprite("Back");
+        Kit.Text("Ping", canvas).gameObject.AddComponent<NetWork_Status>();
 
         // The on-screen controls appear at kick-off.
         arena.Control_Obj = Kit.Obj("Controls", canvas);
@@ -218,11 +228,15 @@ public static class Arena
         sb.Append("match ").Append(mArenaStateManager.instance.GetState())
           .Append("  score ").Append(arena.score_local).Append(" - ").Append(arena.score_visiting);
         if (Time.timeScale == 0) sb.Append("  (paused)");
+        foreach (GameObject field in new[] { arena.Homefield_Obj, arena.Snowyfield_Obj, arena.Spacyfield_Obj, arena.Fantasyfield_Obj, arena.Spookyfield_Obj })
+            if (field.activeSelf) sb.Append("  field ").Append(field.name);
         sb.AppendLine();
         Ball ball = arena.Ball;
         if (ball == null) return sb.ToString();
         sb.Append("ball ").Append(mBallStateManager.instance.GetState()).Append(" at ").Append(V(ball.transform.position))
-          .Append("  owner ").Append(Name(ball.owner)).Append("  input ").Append(Name(ball.inputPlayer)).AppendLine();
+          .Append("  owner ").Append(Name(ball.owner)).Append("  input ").Append(Name(ball.inputPlayer));
+        if (ball.transform.parent != null) sb.Append("  held at ").Append(ball.transform.parent.name).Append(" of ").Append(Name(ball.transform.root.gameObject));
+        sb.AppendLine();
         foreach (mPlayerControl p in (arena.playersLocal ?? new mPlayerControl[0]).Concat(arena.playersVisit ?? new mPlayerControl[0]))
         {
             if (p == null) continue;

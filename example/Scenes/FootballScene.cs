@@ -31,22 +31,21 @@ public static class FootballScene
         ground.center = new Vector3(0f, -0.5f, 0f);
         Transform center = Kit.Obj("Center").transform;
 
-        // the ball (the game's ball prefab) and what its scripts read in the arena
-        Kit.Obj("ShadowBall", null, typeof(MeshRenderer)).tag = "ShadowBall";
-        var ballObject = (GameObject)Object.Instantiate(Resources.Load("Ball"), new Vector3(0f, 0.15f, 0f), Quaternion.identity);
-        ballObject.name = "Ball";
-        Ball ball = ballObject.GetComponent<Ball>();
-
+        // what the ball's scripts read in the arena (woken before the ball), then the ball: the game's ball prefab
         GameObject managers = Kit.Obj("Arena_Managers");
         // Stand-by: only its Awake (instance, online flag) is wanted; its first step would build the arena's teams.
         managers.AddComponent<mArenaStateManager>().enabled = false;
         var arena = managers.AddComponent<mArenaController>();
-        arena.Ball = ball;
         arena.Homefield_Obj = Kit.Obj("Homefield", managers.transform);
         arena.Snowyfield_Obj = Kit.Obj("Snowyfield", managers.transform);
         arena.Spookyfield_Obj = Kit.Obj("Spookyfield", managers.transform);
         arena.Fantasyfield_Obj = Kit.Obj("Fantasyfield", managers.transform);
         arena.Spacyfield_Obj = Kit.Obj("Spacyfield", managers.transform);
+        Kit.Obj("ShadowBall", null, typeof(MeshRenderer)).tag = "ShadowBall";
+        var ballObject = (GameObject)Object.Instantiate(Resources.Load("Ball"), new Vector3(0f, 0.15f, 0f), Quaternion.identity);
+        ballObject.name = "Ball";
+        Ball ball = ballObject.GetComponent<Ball>();
+        arena.Ball = ball;
 
         // keepers, goals and their areas
         GameObject keeper = Keeper("GoalKeeper", new Vector3(0f, 0f, -23f), 0f);
@@ -66,10 +65,9 @@ public static class FootballScene
         float[] x = { 0f, -8f, 8f, 0f };
         float[] z = { 3f, 14f, 10f, 8f };
         for (int i = 0; i < 4; i++)
-        {
             locals[i] = FieldPlayer("Local_" + (i + 1), "PlayerTeam1", new Vector3(x[i], 0f, -z[i]), 0f);
+        for (int i = 0; i < 4; i++)
             visitors[i] = FieldPlayer("Visit_" + (i + 1), "OponentTeam", new Vector3(-x[i], 0f, z[i]), 180f);
-        }
 
         // HUD: shields, team select, buttons, the on-screen stick the ball reads
         GameObject hud = Kit.Obj("HUD", null, typeof(RectTransform), typeof(Canvas));

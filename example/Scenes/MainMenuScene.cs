@@ -24,17 +24,19 @@ public static class MainMenuScene
         camera.transform.position = new Vector3(0f, 1.6f, -8f);
         Camera uiCamera = Kit.Add<Camera>("UI Camera");
 
-        GameManager();
-        Kit.Add<SwipeScript>("SwipeInput");
-
         GameObject splash = Kit.Obj("SplashScreen", null, typeof(RectTransform), typeof(Canvas));
         Kit.Image("Logo", splash.transform, Kit.Sprite("Splash_Logo"));
+
+        GameManager(splash);
+        Kit.Add<SwipeScript>("SwipeInput");
 
         // 3D: the main menu's four posing points, the locker room, the campaign backdrop
         GameObject menu3D = Kit.Obj("MainMenu3D");
         var menuSlots = new List<GameObject>();
         for (int i = 0; i < 4; i++)
             menuSlots.Add(Point("TeamSpot" + (i + 1), menu3D.transform, new Vector3(-3f + 2f * i, 0f, 0f), Vector3.zero).gameObject);
+
+        FootballScene.AddMenuDressing(menu3D.transform);
 
         GameObject locker3D = Kit.Obj("LockerRoom3D");
         locker3D.transform.position = new Vector3(0f, 0f, 50f);
@@ -106,7 +108,7 @@ public static class MainMenuScene
     }
 
     /// <summary>The persistent object: mGameManager, its audio, FPSDisplay and the constant data.</summary>
-    static void GameManager()
+    static void GameManager(GameObject splash)
     {
         GameObject go = Kit.Obj("GameManager");
         AudioSource voice = go.AddComponent<AudioSource>();
@@ -117,7 +119,10 @@ public static class MainMenuScene
         gm.mMusic = music;
         gm._BGM = Kit.Clip("BGM_Menu");
         gm._BGVoice = Kit.Clip("VO_Title");
+        gm._SplashScreen = splash;
         go.AddComponent<FPSDisplay>();
+        // the online control lives on the persistent object: it reports LOADED from the Arena scene
+        go.AddComponent<mOnlineControl>();
 
         // players
         var players = go.AddComponent<mPlayerConstantData>();
@@ -498,7 +503,6 @@ public static class MainMenuScene
         Button(f, "CreateButton", "Create");
         Button(f, "JoinButton", "Join");
         Button(f, "BackButton", "Back");
-        Kit.Add<mOnlineControl>("OnlineControl");
         return ui;
     }
 

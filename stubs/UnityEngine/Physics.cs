@@ -1,7 +1,8 @@
 // Stand-in for Unity's physics step and queries (UnityEngine.Physics). Unity cannot be had here;
-// this plain step moves non-kinematic rigidbodies by their velocity (with gravity when useGravity),
-// rests them on non-trigger colliders tagged Ground, and sends the trigger and collision messages
-// the scripts react to. Shapes are their world bounds; there is no other collision response.
+// this plain step moves non-kinematic rigidbodies by their velocity (with gravity when useGravity, and drag),
+// rests them on non-trigger colliders tagged Ground, stops them sideways at other solid colliders
+// that have no rigidbody (walls, nets), and sends the trigger and collision messages the scripts
+// react to. Shapes are their world bounds; moving bodies do not push each other.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -21,8 +22,12 @@ namespace UnityEngine
 
         static List<Collider> Colliders()
         {
-            return Engine.SceneObjects().Where(go => go.activeInHierarchy)
-                .SelectMany(go => go.GetComponents<Collider>()).Where(c => c.enabled).ToList();
+            var list = new List<Collider>();
+            foreach (GameObject go in Engine.SceneObjects())
+                if (go.activeInHierarchy)
+                    foreach (Component c in go.components)
+                        if (c is Collider col && !col.destroyed && col.enabled) list.Add(col);
+            return list;
         }
 
         /// <summary>One step: move the bodies, then send trigger and collision messages. The host runs it each frame before Update.</summary>
@@ -30,26 +35,46 @@ namespace UnityEngine
         {
             float dt = Time.deltaTime;
             List<Collider> all = Colliders();
-            List<Collider> floors = all.Where(c => !c.isTrigger && c.gameObject.CompareTag("Ground")).ToList();
-            var before = new Dictionary<Rigidbody, Vector3>();
-
-            foreach (Rigidbody rb in Engine.SceneObjects().Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<Rigidbody>()).ToList())
+            var bodyOf = new Dictionary<Collider, Rigidbody>();
+            foreach (Collider c in all) bodyOf[c] = c.attachedRigidbody;
+            var floors = new List<Bounds>();
+            var walls = new List<Bounds>();
+            var solids = new Dictionary<Rigidbody, List<Collider>>();
+            foreach (Collider c in all)
             {
+                if (c.isTrigger) continue;
+                Rigidbody rb = bodyOf[c];
+                if (c.gameObject.CompareTag("Ground")) floors.Add(c.bounds);
+                else if (rb == null) walls.Add(c.bounds);
+                else
+                {
+                    if (!solids.TryGetValue(rb, out var own)) solids[rb] = own = new List<Collider>();
+                    own.Add(c);
+                }
+            }
+
+            var before = new Dictionary<Rigidbody, Vector3>();
+            foreach (GameObject go in Engine.SceneObjects())
+            {
+                if (!go.activeInHierarchy) continue;
+                Rigidbody rb = go.GetComponent<Rigidbody>();
+                if (rb == null) continue;
                 before[rb] = rb.velocity;
                 if (rb.isKinematic || dt <= 0f) continue;
                 Vector3 v = rb.velocity;
                 if (rb.useGravity) v += gravity * dt;
+                v *= Mathf.Clamp01(1f - rb.drag * dt);
                 rb.transform.position += v * dt;
+                solids.TryGetValue(rb, out var own);
+                own = own ?? new List<Collider>();
 
                 // Rest on the highest floor under any of the body's own solid colliders.
                 float lift = float.MinValue;
-                foreach (Collider c in all)
+                foreach (Collider c in own)
                 {
-                    if (c.isTrigger || c.attachedRigidbody != rb || floors.Contains(c)) continue;
                     Bounds b = c.bounds;
-                    foreach (Collider f in floors)
+                    foreach (Bounds fb in floors)
                     {
-                        Bounds fb = f.bounds;
                         if (b.max.x < fb.min.x || b.min.x > fb.max.x || b.max.z < fb.min.z || b.min.z > fb.max.z) continue;
                         if (b.center.y < fb.center.y) continue;
                         lift = Mathf.Max(lift, fb.max.y - b.min.y);
@@ -64,23 +89,22 @@ namespace UnityEngine
                     flat = flat.magnitude <= slow ? Vector3.zero : flat - flat.normalized * slow;
                     v = new Vector3(flat.x, v.y, flat.z);
                 }
-                rb.velocity = v;
+                rb.velocity = Wall(rb, own, walls, v);
             }
 
-            all = Colliders();
+            var bounds = new Bounds[all.Count];
+            for (int i = 0; i < all.Count; i++) { bounds[i] = all[i].bounds; bounds[i].Expand(Touch); }
             var nowTriggers = new HashSet<(Collider, Collider)>();
             var nowContacts = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < all.Count; i++)
                 for (int j = i + 1; j < all.Count; j++)
                 {
                     Collider a = all[i], b = all[j];
-                    Rigidbody ra = a.attachedRigidbody, rbb = b.attachedRigidbody;
+                    Rigidbody ra = bodyOf[a], rbb = bodyOf[b];
                     if (ra == rbb) continue;
                     bool trigger = a.isTrigger || b.isTrigger;
                     if (!trigger && (ra == null || ra.isKinematic) && (rbb == null || rbb.isKinematic)) continue;
-                    Bounds ba = a.bounds;
-                    ba.Expand(Touch * 2f);
-                    if (!ba.Intersects(b.bounds)) continue;
+                    if (!bounds[i].Intersects(bounds[j])) continue;
                     (trigger ? nowTriggers : nowContacts).Add((a, b));
                 }
 
@@ -95,6 +119,32 @@ namespace UnityEngine
 
             triggers.Clear(); triggers.UnionWith(nowTriggers);
             contacts.Clear(); contacts.UnionWith(nowContacts);
+        }
+
+        // Pushes the body out of a wall it went into, sideways along the shallower axis, and stops that motion.
+        static Vector3 Wall(Rigidbody rb, List<Collider> own, List<Bounds> walls, Vector3 v)
+        {
+            foreach (Collider c in own)
+            {
+                foreach (Bounds wb in walls)
+                {
+                    Bounds b = c.bounds;
+                    if (!b.Intersects(wb) || b.max.y - wb.min.y < Touch || wb.max.y - b.min.y < Touch) continue;
+                    float dx = b.center.x < wb.center.x ? wb.min.x - b.max.x : wb.max.x - b.min.x;
+                    float dz = b.center.z < wb.center.z ? wb.min.z - b.max.z : wb.max.z - b.min.z;
+                    if (Mathf.Abs(dx) <= Mathf.Abs(dz))
+                    {
+                        rb.transform.position += new Vector3(dx, 0, 0);
+                        if (v.x * dx < 0) v = new Vector3(0, v.y, v.z);
+                    }
+                    else
+                    {
+                        rb.transform.position += new Vector3(0, 0, dz);
+                        if (v.z * dz < 0) v = new Vector3(v.x, v.y, 0);
+                    }
+                }
+            }
+            return v;
         }
 
         static bool Live((Collider a, Collider b) p) { return p.a != null && p.b != null; }

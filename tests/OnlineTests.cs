@@ -1,0 +1,221 @@
+// J9 matchmaking and J10 online match through the host's scenes and the simulated remote client,
+// then the rules they rest on.
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+using Hashtable = ExitGames.Client.Photon.Hashtable;
+
+public class OnlineTests
+{
+    static string Status { get { return mOnlineUI.instance.Global_Text.text; } }
+    static string FriendStatus { get { return mOnlineUI.instance.friend_Global_Text.text; } }
+    static bool Logged(string part) { return PhotonRemote.Log.Any(l => l.Contains(part)); }
+
+    static void Host_(string room, int c0) { PhotonRemote.HostRoom(room, c0, null, LobbyType.SqlLobby, "Remote", RemoteCommands.DefaultLineUp()); }
+
+    /// <summary>A named player at the main menu with the online panel open.</summary>
+    static void Panel()
+    {
+        MenuHost.Named(MenuHost.NewDir());
+        MenuHost.Call("mMainMenuController ClickOnline");
+    }
+
+    /// <summary>Creates private room ABC and lets the remote join it with this line-up.</summary>
+    static void RemoteJoins(Hashtable lineUp)
+    {
+        Panel();
+        MenuHost.Call("mOnlineUI ClickFreindsButton");
+        Host.Run("type mOnlineUI.iField abc");
+        MenuHost.Call("mOnlineUI ClickCreate");
+        Host.Frames(3);
+        Assert.True(PhotonRemote.Join("Rita", lineUp));
+        Host.Frames(2);
+    }
+
+    /// <summary>This client as master in the Arena with both LOADED and Ready: kick-off.</summary>
+    static void KickOff()
+    {
+        RemoteJoins(RemoteCommands.DefaultLineUp());
+        Host.Seconds(1);
+        PhotonRemote.SetProperties(new Hashtable { { "LOADED", 1 } });
+        Host.Frames(3);
+        MenuHost.Call("MatchUIController ClickReadyButton");
+        PhotonRemote.SetProperties(new Hashtable { { "Ready", 1 } });
+        Host.Frames(3);
+    }
+
+    static int BallView { get { return mArenaController.instance.Ball.photonView.viewID; } }
+
+    [Fact]
+    public void PanelPrivateRoomsAndRankedSearchThroughTheMenu()
+    {
+        Panel();
+        var ui = mOnlineUI.instance;
+        Assert.Equal("Level\n1", ui.ranked_Text.text);
+        Assert.Equal(0f, ui.level_Slider.fillAmount);
+        Assert.Equal("P04", ui.portrait_4.sprite.name);
+        Assert.Equal("Drew", ui.portrait_4_Text.text);
+
+        Host_("FAR", 3);
+        MenuHost.Call("mOnlineUI ClickFreindsButton");
+        MenuHost.Call("mOnlineUI ClickCreate");
+        Assert.Equal("You must enter a name for your room", FriendStatus);
+        Host.Run("type mOnlineUI.iField abc");
+        MenuHost.Call("mOnlineUI ClickCreate");
+        Host.Frames(3);
+        Assert.Equal("In room: ABC", FriendStatus);
+        MenuHost.Call("mOnlineUI BackFromFreinds");
+        Host.Frames(2);
+        Assert.False(PhotonNetwork.connected);
+        MenuHost.Call("mOnlineUI ClickFreindsButton");
+        Host.Run("type mOnlineUI.iField far");
+        MenuHost.Call("mOnlineUI ClickCreate");
+        Host.Frames(3);
+        Assert.Equal("Room with name: FAR already exists", FriendStatus);
+        Assert.False(PhotonNetwork.connected);
+        Host.Run("type mOnlineUI.iField nope");
+        MenuHost.Call("mOnlineUI ClickJoin");
+        Host.Frames(3);
+        Assert.Equal("No room found with name NOPE", FriendStatus);
+        Assert.False(PhotonNetwork.connected);
+        MenuHost.Call("mOnlineUI BackFromFreinds");
+
+        // ranked: the room two levels up is outside the window, so the client opens its own
+        MenuHost.Call("mOnlineUI OnClickRankedFindMatch");
+        Host.Frames(4);
+        Assert.Equal("Looking for opponent...", Status);
+        Assert.Equal(1, PhotonNetwork.room.customProperties["C0"]);
+        // after its wait it leaves the room; OnLeftRoom disconnects, so the search stops there
+        Host.Seconds(15);
+        Assert.True(Logged("LeaveRoom"));
+        Assert.False(PhotonNetwork.connected);
+        Assert.Single(PhotonRemote.Rooms());
+
+        MenuHost.Call("mOnlineUI OnClickRankedFindMatch");
+        Host.Frames(4);
+        Assert.True(PhotonNetwork.inRoom);
+        MenuHost.Call("mOnlineUI OnClickExit");
+        Assert.False(ui.Main_Panel.activeSelf);
+        Assert.False(PhotonNetwork.connected);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void OnlineMatchAsMasterAgainstTheRemoteClient()
+    {
+        KickOff();
+        Assert.Equal("Arena_Scene", Application.loadedLevelName);
+        Assert.True(Logged("PlayerProps #1 'Sam' {LOADED=1}"));
+        Assert.Equal(9, PhotonRemote.Views().Count);
+        Assert.Equal(4, PhotonRemote.Log.Count(l => l.EndsWith("SetOwnership()")));
+        Assert.True(Logged("SetPlayerOnClients(7, \"P08\""));
+        Assert.Equal(mArenaStateManager.InGameState.KICK_OFF, mArenaStateManager.instance.GetState());
+        Assert.True(mArenaController.instance.Control_Obj.activeSelf);
+        Host.Seconds(3.5f);
+        Assert.Equal(mArenaStateManager.InGameState.PLAYING, mArenaStateManager.instance.GetState());
+
+        PhotonRemote.Rpc(BallView, "Network_Goal", 0);
+        Host.Frames(2);
+        Assert.Equal(1, mArenaController.instance.score_visiting);
+
+        var chat = mOnlineChat.instance;
+        Assert.True(chat.chat_Button.gameObject.activeSelf);
+        MenuHost.Call("mOnlineChat ClickChat");
+        Assert.True(chat.panel.activeSelf);
+        MenuHost.Call("mOnlineChat ClickChat");
+        Assert.False(chat.panel.activeSelf);
+        Assert.StartsWith("PING: ", Object.FindObjectOfType<NetWork_Status>().GetComponent<UnityEngine.UI.Text>().text);
+
+        PhotonRemote.Leave();
+        Host.Frames(2);
+        Assert.True(MatchUIController.instance.disconnect_Container.activeSelf);
+        MenuHost.Call("MatchUIController ClickMainMenu");
+        Host.Seconds(1);
+        Assert.False(PhotonNetwork.connected);
+        Assert.Equal("MainMenu", Application.loadedLevelName);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void LobbyFilterAdmitsTheOwnLevelAndWidensOneLevelEachSideUpToThree()
+    {
+        // the search count after a room was made (2), and one past the cap (5 → 3)
+        foreach (var (attempts, expected) in new[] { (1f, (string)null), (2f, "L9"), (5f, "L12") })
+        {
+            MenuHost.Named(MenuHost.NewDir());
+            PlayerPrefs.SetInt("ONLINE_LEVEL", 10);
+            Host_("L7", 7);
+            Host_("L12", 12);
+            Host_("L9", 9);
+            MenuHost.Call("mMainMenuController ClickOnline");
+            MenuHost.Call("mOnlineUI OnClickRankedFindMatch");
+            Host.Frames(1);
+            typeof(mOnlineControl).GetField("num_Attempts_To_Join", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(mOnlineControl.instance, attempts);
+            Host.Frames(3);
+            if (expected == null) Assert.Equal(10, PhotonNetwork.room.customProperties["C0"]);
+            else Assert.Equal(expected, PhotonNetwork.room.name);
+        }
+    }
+
+    [Fact]
+    public void OpposingTeamIsBuiltFromTheRemotePlayersProperties()
+    {
+        Hashtable lineUp = RemoteCommands.DefaultLineUp();
+        lineUp["P1_ID"] = "P07";
+        lineUp["P1_STICK"] = "STICK_03";
+        lineUp["G_ID"] = "P01";
+        lineUp["G_SHOES"] = "SHOES_02";
+        RemoteJoins(lineUp);
+        mTeamData team = mDataManager.instance.GetOpposingTeam();
+        Assert.Equal("Rita", team.GetTeamName());
+        Assert.Equal("P07", team.GetPlayer1().GetPlayerID());
+        Assert.Equal("STICK_03", team.GetPlayer1().GetStick().mID);
+        Assert.Equal("P06", team.GetPlayer2().GetPlayerID());
+        Assert.Equal("P01", team.GetGoalie().GetPlayerID());
+        Assert.Equal("SHOES_02", team.GetGoalie().GetShoes().mID);
+    }
+
+    [Fact]
+    public void WinFillsTheXpBarThenLevelsUpDroppingTheSurplus()
+    {
+        KickOff();
+        PlayerPrefs.SetInt("ONLINE_EXP", 80);
+        for (int i = 0; i < mConstants.NUM_GOALS_TO_WIN; i++) PhotonRemote.Rpc(BallView, "Network_Goal", 1);
+        Host.Frames(6);
+        var ui = MatchUIController.instance;
+        Assert.Equal("VICTORY", ui.heading_Text.text);
+        Assert.Equal("Level 1", ui.online_Level_Text.text);
+        Assert.InRange(ui.online_XP_Fill_Bar.fillAmount, 0.8f, 0.85f);
+        Host.Seconds(1);
+        Assert.InRange(ui.online_XP_Fill_Bar.fillAmount, 0.85f, 0.95f);
+        Host.Seconds(2.5f);
+        Assert.Equal(0f, ui.online_XP_Fill_Bar.fillAmount);
+        Assert.Equal("Level 2", ui.online_Level_Text.text);
+        Assert.Equal(2, mConstants.GetLevel());
+        Assert.Equal(0, mConstants.getXP());
+    }
+
+    [Fact]
+    public void StaleBallMessagesAreDroppedByTheirTimestamps()
+    {
+        KickOff();
+        Ball ball = mArenaController.instance.Ball;
+        ball.SetVelocity(Vector3.zero, false);
+        mBallStateManager.instance.SetState(mBallStateManager.Ball_State.Free, false);
+        double now = PhotonNetwork.time;
+        Vector3 at = ball.transform.position;
+
+        PhotonRemote.Rpc(BallView, "NETWORK_Change_Velocity", new Vector3(3, 1, 3), Vector3.zero, now - 1);
+        PhotonRemote.Rpc(BallView, "SetBallOnlineState", (int)mBallStateManager.Ball_State.Shot, now - 1);
+        Host.Frames(1);
+        Assert.Equal(at.x, ball.transform.position.x, 2);
+        Assert.Equal(mBallStateManager.Ball_State.Free, mBallStateManager.instance.GetState());
+
+        PhotonRemote.Rpc(BallView, "NETWORK_Change_Velocity", new Vector3(3, 1, 3), Vector3.zero, now + 1);
+        PhotonRemote.Rpc(BallView, "SetBallOnlineState", (int)mBallStateManager.Ball_State.Deflected, now + 1);
+        Host.Frames(1);
+        Assert.Equal(3f, ball.transform.position.x, 1);
+        Assert.Equal(mBallStateManager.Ball_State.Deflected, mBallStateManager.instance.GetState());
+    }
+}
