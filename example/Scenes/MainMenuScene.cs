@@ -26,6 +26,7 @@ public static class MainMenuScene
 
         GameObject splash = Kit.Obj("SplashScreen", null, typeof(RectTransform), typeof(Canvas));
         Kit.Image("Logo", splash.transform, Kit.Sprite("Splash_Logo"));
+        splash.SetActive(false); // FirstPlayRoutine shows it on the first start only
 
         GameManager(splash);
         Kit.Add<SwipeScript>("SwipeInput");
