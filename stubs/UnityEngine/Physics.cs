@@ -1,8 +1,8 @@
 // Stand-in for Unity's physics step and queries (UnityEngine.Physics). Unity cannot be had here;
-// this plain step moves non-kinematic rigidbodies by their velocity (with gravity when useGravity, and drag),
-// rests them on non-trigger colliders tagged Ground, stops them sideways at other solid colliders
-// that have no rigidbody (walls, nets), and sends the trigger and collision messages the scripts
-// react to. Shapes are their world bounds; moving bodies do not push each other.
+// this plain step moves non-kinematic rigidbodies by their velocity (gravity when useGravity, and
+// drag), rests them on non-trigger colliders tagged Ground, stops them sideways at other solid
+// colliders that have no rigidbody (walls, nets), and sends the trigger and collision messages the
+// scripts react to. Shapes are their world bounds; moving bodies do not push each other.
 using System.Collections.Generic;
 using System.Linq;
 

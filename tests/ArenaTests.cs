@@ -1,0 +1,271 @@
+// J8 offline match and the end of J7, through the host's Arena scene, then the rules the match rests on.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class ArenaTests
+{
+    static mArenaController A { get { return mArenaController.instance; } }
+    static mArenaStateManager.InGameState MatchState { get { return mArenaStateManager.instance.GetState(); } }
+    static void Run(params string[] lines) { foreach (string l in lines) Host.Run(l); }
+
+    /// <summary>A fresh engine, a named player, and level 1's challenge started from the campaign.</summary>
+    static void ToArena(int challenge)
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "lax-arena-" + Guid.NewGuid().ToString("N"));
+        Host.Start(dir, 1);
+        Host.Frames(1);
+        if (challenge > 1) mConstants.UnlockID("C1_" + (challenge - 1));
+        Run("type mMainMenuController.nameField Sam", "call mMainMenuController ClickCreateNewAccount",
+            "call mMainMenuController ClickCampeign", "frames 2", "call mCampeignUI ClickLevel 1",
+            "call mCampeignUI ClickChallenge " + challenge, "call mCampeignUI StartButtonClicked", "seconds 1");
+    }
+
+    static void KickOff() { Run("call MatchUIController ClickReadyButton", "seconds 3.2"); }
+
+    static mPlayerStatManager Stats(mPlayerControl p)
+    {
+        p.m_Data.m_Stats = new mPlayerStatManager();
+        return p.m_Data.m_Stats;
+    }
+
+    [Fact]
+    public void TrainingMatchKicksOffPlaysPausesAndEndsInDefeat()
+    {
+        ToArena(1);
+        var ui = MatchUIController.instance;
+        Assert.Equal(1, Application.loadedLevel);
+        Assert.Equal(mArenaStateManager.InGameState.WAITING_ON_PLAYERS, MatchState);
+        Assert.True(A.Homefield_Obj.activeSelf);
+        Assert.False(A.Snowyfield_Obj.activeSelf);
+        Assert.False(ui.fade_Transition.gameObject.activeSelf);
+        Assert.Equal("Sam", ui.Local_Name.text);
+        Assert.Equal("Training", ui.Visitor_Name.text);
+        // training: the opposing field players are hidden, the goalie plays, the tips show
+        Assert.All(A.playersVisit.Take(3), p => Assert.False(p.gameObject.activeSelf));
+        Assert.True(A.playersVisit[3].gameObject.activeSelf);
+        Assert.True(ui.ui_Tips_Container.activeSelf);
+
+        Run("call MatchUIController ClickReadyButton", "seconds 1");
+        Text clock = A.scorerTime.GetComponent<Text>();
+        Assert.Equal(mArenaStateManager.InGameState.KICK_OFF, MatchState);
+        Assert.True(clock.enabled);
+        Assert.StartsWith("0", clock.text);
+        Run("seconds 2.2");
+        Assert.Equal(mArenaStateManager.InGameState.PLAYING, MatchState);
+        Assert.False(clock.enabled);
+        mPlayerControl me = A.playersLocal[2];
+        Assert.Same(me.gameObject, A.Ball.inputPlayer);
+
+        // W runs the input player onto the loose ball: it is carried on the stick
+        Run("key w 40");
+        Assert.Same(me.gameObject, A.Ball.owner);
+        Assert.Same(me.playerEquipment.Stick_Ball_Point, A.Ball.transform.parent);
+        Assert.True(me.transform.position.x < 0);
+
+        // holding B charges, releasing shoots at the goal
+        Run("call mArenaInput PressB", "frames 30");
+        Assert.True(me.playerHud.Charge.fillAmount > 0.3f);
+        Run("call mArenaInput ReleaseB", "frames 12");
+        Assert.Null(A.Ball.owner);
+        Assert.NotEqual(mBallStateManager.Ball_State.Owned, mBallStateManager.instance.GetState());
+
+        // the pause menu stops the match clock
+        Run("call MatchUIController Click_Menu_Button", "frames 1");
+        Vector3 ball = A.Ball.transform.position, goalie = A.playersVisit[3].transform.position;
+        Run("seconds 2");
+        Assert.Equal(ball, A.Ball.transform.position);
+        Assert.Equal(goalie, A.playersVisit[3].transform.position);
+        Run("call MatchUIController Menu_Button_Close", "seconds 1");
+        Assert.Equal(1f, Time.timeScale);
+
+        // a visitors' goal: the ball is set at the restart spot after about 4 s and play resumes
+        int before = A.score_visiting;
+        A.Score_Goal(0, true);
+        Assert.Equal(before + 1, A.score_visiting);
+        Assert.Equal(mArenaStateManager.InGameState.PRE_GOAL, MatchState);
+        Run("seconds 4.2");
+        Assert.Equal(mArenaStateManager.InGameState.PLAYING, MatchState);
+        Assert.True(Vector3.Distance(A.ballPosVis.position, A.Ball.transform.position) < 1.5f);
+
+        while (A.score_visiting < 5) A.Score_Goal(0, true);
+        Run("frames 2");
+        Assert.Equal(mArenaStateManager.InGameState.GAME_AT_DONE_MENU, MatchState);
+        Assert.Equal("DEFEAT", ui.heading_Text.text);
+        Assert.Equal("Gained 0 Gold", ui.offline_Gold_Text.text);
+        Assert.False(A.Control_Obj.activeSelf);
+        Assert.False(mConstants.isIDUnlocked("C1_1"));
+
+        Run("call MatchUIController ClickRematch", "frames 2");
+        Assert.Equal(0, A.score_visiting);
+        Assert.Equal(mArenaStateManager.InGameState.WAITING_ON_PLAYERS, MatchState);
+    }
+
+    [Fact]
+    public void CampaignWinPaysTheRewardAndOpensTheNextChallenge()
+    {
+        ToArena(1);
+        KickOff();
+        for (int i = 0; i < 5; i++) Run("call MatchUIController SCORE_CHEAT", "seconds 4.5");
+        Assert.Equal("VICTORY", MatchUIController.instance.heading_Text.text);
+        Assert.Equal("Gained 100 Gold", MatchUIController.instance.offline_Gold_Text.text);
+        Assert.Equal(100, PlayerPrefs.GetInt(mConstants.PLAYER_MONEY_ID));
+
+        Run("call MatchUIController Leave_Game", "seconds 1", "call mMainMenuController ClickCampeign", "frames 2", "call mCampeignUI ClickLevel 1");
+        Assert.Equal(0, Application.loadedLevel);
+        Assert.Contains("\"First Match\"", Host.Show());
+        Assert.DoesNotContain("Challenge2/Name [Text] \"Locked\"", Host.Show());
+    }
+
+    [Fact]
+    public void SprintingIntoTheCarrierTacklesItAndTheBallDrops()
+    {
+        ToArena(2);
+        KickOff();
+        mPlayerControl me = A.playersLocal[2], carrier = A.playersVisit[2];
+        A.Ball.ChangeOwner(carrier, true);
+        carrier.transform.position = me.transform.position + new Vector3(-4f, 0, 0);
+        carrier.transform.eulerAngles = new Vector3(0, 270, 0);
+        Run("call mArenaInput PressB", "key w 30");
+        Assert.Equal(mPlayerStateManager.Player_State.HIT, carrier.stateManager.GetState());
+        Run("frames 20");
+        Assert.True(carrier.transform.position.y > 0.5f);
+        Assert.Equal(mBallStateManager.Ball_State.Tackle_Drop, mBallStateManager.instance.GetState());
+        Run("seconds 2.2");
+        Assert.Contains(carrier.stateManager.GetState(), new[] { mPlayerStateManager.Player_State.RESTING, mPlayerStateManager.Player_State.CONTROLLING });
+    }
+
+    [Fact]
+    public void PathsAroundTheNetsGoByTheirCorners()
+    {
+        Engine.Reset();
+        var ai = new GameObject("AI").AddComponent<mAIManager>();
+        Assert.Equal(new Vector3(13, 0, 3), ai.GetPathingLocation(new Vector3(18, 0, 0), new Vector3(10, 0, 1)));
+        Assert.Equal(new Vector3(-13, 0, -3), ai.GetPathingLocation(new Vector3(-18, 0, 0), new Vector3(-10, 0, -1)));
+        // beside the net, a target behind it is reached along the back line
+        Assert.Equal(new Vector3(17, 0, 5), ai.GetPathingLocation(new Vector3(18, 0, 0), new Vector3(15, 0, 5)));
+        // from behind the net to the field: round the back corner on the target's side
+        Assert.Equal(new Vector3(-17, 0, -3), ai.GetPathingLocation(new Vector3(-5, 0, -2), new Vector3(-18, 0, 1)));
+        Assert.Equal(new Vector3(5, 0, 2), ai.GetPathingLocation(new Vector3(5, 0, 2), new Vector3(-5, 0, 0)));
+    }
+
+    [Fact]
+    public void ZonesAreFoundByPointClaimedOnceAndAimedInside()
+    {
+        ToArena(1);
+        mPositionData zones = mPositionData.instance;
+        List<mFieldPointData> visitor = zones.GetAllFieldDataOnSide(0), local = zones.GetAllFieldDataOnSide(1);
+        Assert.Same(visitor[2], zones.GetZoneAtPoint(new Vector3(-5, 0, 0)));
+        Assert.Same(visitor[1], zones.GetZoneAtPoint(new Vector3(-5, 0, 4)));
+        Assert.Same(visitor[0], zones.GetZoneAtPoint(new Vector3(-5, 0, -4)));
+        Assert.Same(local[2], zones.GetZoneAtPoint(new Vector3(5, 0, 1)));
+        Assert.Same(local[0], zones.GetZoneAtPoint(new Vector3(12, 0, 1)));
+
+        GameObject p1 = A.playersLocal[0].gameObject, p2 = A.playersLocal[1].gameObject;
+        zones.ResetData();
+        Assert.True(zones.TryAddPlayerToPointData(p1, visitor[2]));
+        Assert.False(zones.TryAddPlayerToPointData(p2, visitor[2]));
+        Assert.False(zones.TryAddPlayerToPointData(p1, visitor[0]));
+        zones.PlayerInputOverride(p2, visitor[2]);
+        Assert.Null(zones.GetPlayerFPD(p1));
+        Assert.Same(visitor[2], zones.GetPlayerFPD(p2));
+
+        // a player off the zone's corner is sent to the nearest spot inside it
+        Vector3 spot = visitor[2].GetPosition(new Vector3(5, 0, 9));
+        Bounds box = mPositionData.instance.Visitor_Center.bounds;
+        Assert.True(box.Contains(new Vector3(spot.x, box.center.y, spot.z)), spot.ToString());
+    }
+
+    [Fact]
+    public void DefendersPairWithDifferentAttackers()
+    {
+        ToArena(1);
+        float[] local = { 0f, 3f, 20f }, visit = { 2f, -3.5f, -20f };
+        for (int i = 0; i < 3; i++)
+        {
+            A.playersLocal[i].transform.position = new Vector3(local[i], 0, 0);
+            A.playersVisit[i].transform.position = new Vector3(visit[i], 0, 0);
+        }
+        Run("seconds 0.6");
+        mAIManager ai = mAIManager.instance;
+        Assert.Same(A.playersVisit[1], ai.CalculateDefensivePlayerTarget(A.playersLocal[0]));
+        Assert.Same(A.playersVisit[0], ai.CalculateDefensivePlayerTarget(A.playersLocal[1]));
+        Assert.Same(A.playersVisit[2], ai.CalculateDefensivePlayerTarget(A.playersLocal[2]));
+    }
+
+    [Fact]
+    public void InterceptAndGoalieSaveRollsMeetTheirThresholds()
+    {
+        ToArena(1);
+        mPlayerControl passer = A.playersVisit[0], blocker = A.playersLocal[0], goalie = A.playersLocal[3];
+        Stats(passer).SetBasePassing(70);
+        Stats(blocker).SetBasePassBlocking(60);
+        A.Ball.SetLastOwner(passer);
+        Assert.False(mMathConstants.DoesPlayerIntercept(blocker, 59));
+        Assert.True(mMathConstants.DoesPlayerIntercept(blocker, 60));
+
+        var shooter = Stats(passer);
+        shooter.SetBaseControl(100);
+        shooter.SetBaseShooting(50);
+        shooter.SetBaseShotStrength(40);
+        Stats(goalie).SetBaseShotBlocking(60);
+        A.Ball.Charge_Percent = 0.5f;
+        A.Ball.releasePosition = new Vector3(5, 1.5f, 0);
+        A.Ball.shootingDest = new Vector3(15, 1.5f, 0);
+        // 85 + (60 - 50) - 0.5 * 40 + 20 * (1 - 100 / 125) = 79
+        Assert.True(mMathConstants.DoesGoalieBlockShot(goalie, 78.9f));
+        Assert.False(mMathConstants.DoesGoalieBlockShot(goalie, 79.1f));
+    }
+
+    [Fact]
+    public void ShotsAimAtTheSideOfTheGoalTheShooterFaces()
+    {
+        ToArena(1);
+        mCharacterEventManager events = A.playersLocal[2].eventManager;
+        Vector3 visitGoal = new Vector3(-15, 0, 0), localGoal = new Vector3(15, 0, 0);
+        Assert.Equal(new Vector3(-15, 1, 1.2f), events.HandleShotMath(visitGoal, new Vector3(-5, 0, 0), new Vector3(-1, 0, 1)));
+        Assert.Equal(new Vector3(-15, 1, -1.2f), events.HandleShotMath(visitGoal, new Vector3(-5, 0, 0), new Vector3(-1, 0, -1)));
+        Assert.Equal(new Vector3(15, 1, 1.2f), events.HandleShotMath(localGoal, new Vector3(5, 0, 0), new Vector3(1, 0, 1)));
+        Vector3 straight = events.HandleShotMath(visitGoal, new Vector3(-5, 0, 2), new Vector3(-1, 0, -0.2f));
+        Assert.Contains(straight.z, new[] { -0.5f, 0f, 0.5f });
+    }
+
+    [Fact]
+    public void TackleConflictGoesToTheStrongerRestedPlayer()
+    {
+        ToArena(1);
+        mPlayerControl a = A.playersLocal[0], b = A.playersVisit[0];
+        var sa = Stats(a);
+        sa.SetBaseTackling(80);
+        sa.SetBaseEndurance(60);
+        sa.TopOffStamina();
+        var sb = Stats(b);
+        sb.SetBaseTackling(100);
+        sb.SetBaseEndurance(60);
+        sb.TopOffStamina();
+        sb.SetBaseEndurance(120);   // the pool stays at 60: half stamina, strength 50
+        Assert.True(mMathConstants.ResolvesTackleConflict(a, b));
+        Assert.False(mMathConstants.ResolvesTackleConflict(b, a));
+        sb.SetBaseTackling(160);    // 80 each: a tie goes to the first
+        Assert.True(mMathConstants.ResolvesTackleConflict(b, a));
+    }
+
+    [Fact]
+    public void PassGoesToTheTeammateFacedNeverTheGoalie()
+    {
+        ToArena(1);
+        mPlayerControl asker = A.playersLocal[2];
+        asker.transform.position = Vector3.zero;
+        A.playersLocal[0].transform.position = new Vector3(0, 0, 6);
+        A.playersLocal[1].transform.position = new Vector3(-6, 0, 1);
+        A.playersLocal[3].transform.position = new Vector3(-6, 0, 0);
+        asker.transform.eulerAngles = new Vector3(0, 0, 0);
+        Assert.Same(A.playersLocal[0], mMathConstants.GetBestPassTarget(0, asker));
+        asker.transform.eulerAngles = new Vector3(0, 270, 0);
+        Assert.Same(A.playersLocal[1], mMathConstants.GetBestPassTarget(0, asker));
+    }
+}
