@@ -9,7 +9,6 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-    public enum EaseType { linear }
     public enum LoopType { none, loop, pingPong }
 
     public Vector3 from;

@@ -18,7 +18,6 @@ public static class PhotonNetwork
 
     /// <summary>The other players in the current room, by actor number (empty when not in a room).</summary>
     public static PhotonPlayer[] otherPlayers { get { return S.OtherPlayers(); } }
-    public static PhotonPlayer[] playerList { get { return S.PlayerList(); } }
 
     public static string playerName { get { return S.local.name; } set { S.local.name = value; } }
 
@@ -36,24 +35,17 @@ public static class PhotonNetwork
     public static bool ConnectUsingSettings(string gameVersion) { return S.Connect(gameVersion); }
     public static void Disconnect() { S.Disconnect(); }
 
-    public static bool CreateRoom(string roomName) { return S.CreateRoom(roomName, null, null); }
     public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
     {
         return S.CreateRoom(roomName, roomOptions, typedLobby);
     }
     public static bool JoinRoom(string roomName) { return S.JoinRoom(roomName); }
-    public static bool JoinRandomRoom() { return S.JoinRandomRoom(null, 0, null, null); }
-    public static bool JoinRandomRoom(Hashtable expectedCustomRoomProperties, byte expectedMaxPlayers)
-    {
-        return S.JoinRandomRoom(expectedCustomRoomProperties, expectedMaxPlayers, null, null);
-    }
     public static bool JoinRandomRoom(Hashtable expectedCustomRoomProperties, byte expectedMaxPlayers, MatchmakingMode matchingType,
                                       TypedLobby typedLobby, string sqlLobbyFilter, string[] expectedUsers = null)
     {
         return S.JoinRandomRoom(expectedCustomRoomProperties, expectedMaxPlayers, typedLobby, sqlLobbyFilter);
     }
     public static bool LeaveRoom() { return S.LeaveRoom(); }
-    public static RoomInfo[] GetRoomList() { return S.RoomList(); }
 
     // ---- objects and scenes ----
     /// <summary>Loads Resources/prefabName, copies it, gives its views new ids owned by the local player and sends OnPhotonInstantiate.</summary>
@@ -61,14 +53,9 @@ public static class PhotonNetwork
     {
         return S.InstantiateLocal(prefabName, position, rotation, null);
     }
-    public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group, object[] data)
-    {
-        return S.InstantiateLocal(prefabName, position, rotation, data);
-    }
 
     /// <summary>Pauses the message queue until the scene has loaded (as PUN does) and loads it.</summary>
     public static void LoadLevel(int levelNumber) { S.LoadLevel(levelNumber); }
-    public static void LoadLevel(string levelName) { S.LoadLevel(levelName); }
 
     public static void RemoveRPCs(PhotonView targetPhotonView) { S.RemoveRPCs(targetPhotonView); }
 

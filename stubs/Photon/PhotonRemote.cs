@@ -35,9 +35,6 @@ public static class PhotonRemote
         return PhotonSim.S.RemoteJoin(playerName, props);
     }
 
-    /// <summary>The remote player the calls below act for: the one in the local client's room, else the one created last.</summary>
-    public static PhotonPlayer Player { get { return PhotonSim.S.RemotePlayer; } }
-
     /// <summary>Merges into the remote player's custom properties (null value removes a key) → OnPhotonPlayerPropertiesChanged next frame.</summary>
     public static bool SetProperties(Hashtable props)
     {
@@ -52,24 +49,6 @@ public static class PhotonRemote
     public static bool Rpc(int viewID, string method, params object[] args)
     {
         return PhotonSim.S.RemoteRpc(viewID, method, args);
-    }
-
-    /// <summary>The remote takes a view over (as after the game's SetOwnership RPC); isMine turns false locally next frame.</summary>
-    public static bool TakeOwnership(int viewID)
-    {
-        return PhotonSim.S.RemoteTakeOwnership(viewID);
-    }
-
-    /// <summary>The remote's OnPhotonSerializeView data for a view it owns: the local behaviours read these values next frame.</summary>
-    public static bool Serialize(int viewID, params object[] values)
-    {
-        return PhotonSim.S.RemoteSerialize(viewID, values);
-    }
-
-    /// <summary>The remote instantiates Resources/prefabName in the local scene next frame (owned by it); returns the first view id (0 if refused).</summary>
-    public static int Instantiate(string prefabName, Vector3 position, Quaternion rotation)
-    {
-        return PhotonSim.S.RemoteInstantiate(prefabName, position, rotation);
     }
 
     /// <summary>
@@ -91,13 +70,6 @@ public static class PhotonRemote
     /// </summary>
     public static List<string> Log { get { return PhotonSim.S.log; } }
     public static void ClearLog() { PhotonSim.S.log.Clear(); }
-
-    /// <summary>What the local client last wrote in OnPhotonSerializeView for a view it owns (null if nothing yet).</summary>
-    public static object[] LastSerialized(int viewID)
-    {
-        object[] v;
-        return PhotonSim.S.serialized.TryGetValue(viewID, out v) ? v : null;
-    }
 
     /// <summary>The live PhotonViews, for the host's display: "1001 Ball(Clone) owner #1 mine".</summary>
     public static List<string> Views()

@@ -265,21 +265,10 @@ internal sealed class PhotonSim
 
     internal List<Room> AllRooms() { return rooms.ToList(); }
 
-    internal RoomInfo[] RoomList()
-    {
-        TypedLobby lb = lobby ?? TypedLobby.Default;
-        return rooms.Where(r => r.isVisible && r.lobby.SameAs(lb)).Cast<RoomInfo>().ToArray();
-    }
-
     internal PhotonPlayer[] OtherPlayers()
     {
         if (state != ClientState.InRoom) return new PhotonPlayer[0];
         return room.players.Where(p => !p.isLocal).OrderBy(p => p.ID).ToArray();
-    }
-    internal PhotonPlayer[] PlayerList()
-    {
-        if (state != ClientState.InRoom) return new[] { local };
-        return room.players.OrderBy(p => p.ID).ToArray();
     }
     internal PhotonPlayer FindPlayer(int actor)
     {
@@ -653,44 +642,6 @@ internal sealed class PhotonSim
             InvokeRpc(v, method, args, new PhotonMessageInfo(p, PhotonNetwork.time, v), true);
         }, true);
         return true;
-    }
-
-    internal bool RemoteTakeOwnership(int viewID)
-    {
-        PhotonPlayer p = RemotePlayer;
-        if (!InLocalRoom(p)) return false;
-        Enqueue(ok =>
-        {
-            if (!ok) return;
-            PhotonView v = FindView(viewID);
-            if (v == null) { Engine.Log("[photon remote] ownership of view " + viewID + ": no such PhotonView here"); return; }
-            v.owner_ = p.ID;
-        }, true);
-        return true;
-    }
-
-    internal bool RemoteSerialize(int viewID, object[] values)
-    {
-        PhotonPlayer p = RemotePlayer;
-        if (!InLocalRoom(p)) return false;
-        object[] data = (object[])(values ?? new object[0]).Clone();
-        Enqueue(ok =>
-        {
-            if (!ok) return;
-            PhotonView v = FindView(viewID);
-            if (v == null) { Engine.Log("[photon remote] serialize for view " + viewID + ": no such PhotonView here"); return; }
-            CallSerialize(v, new PhotonStream(false, data), p);
-        }, true);
-        return true;
-    }
-
-    internal int RemoteInstantiate(string prefabName, Vector3 position, Quaternion rotation)
-    {
-        PhotonPlayer p = RemotePlayer;
-        if (!InLocalRoom(p)) return 0;
-        int first = NextViewId(p.ID);
-        Enqueue(ok => { if (ok) Instantiate(prefabName, position, rotation, null, p, first); }, true);
-        return first;
     }
 
     internal bool RemoteLeave()

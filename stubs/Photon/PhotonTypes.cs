@@ -27,7 +27,6 @@ public class TypedLobby
     public TypedLobby() { name = string.Empty; type = LobbyType.Default; }
     public TypedLobby(string name, LobbyType type) { this.name = name ?? string.Empty; this.type = type; }
 
-    public bool IsDefault { get { return string.IsNullOrEmpty(name) && type == LobbyType.Default; } }
     internal bool SameAs(TypedLobby other)
     {
         other = other ?? Default;
@@ -58,7 +57,6 @@ public class RoomInfo
     public int playerCount { get { return players.Count; } }
     public byte maxPlayers { get; set; }
     public bool open { get { return isOpen; } set { isOpen = value; } }
-    public bool visible { get { return isVisible; } set { isVisible = value; } }
     public Hashtable customProperties { get { return props; } }
     public bool removedFromList { get; internal set; }
 
@@ -87,8 +85,6 @@ public class Room : RoomInfo
     internal int masterId;
     internal int nextActor = 1;
     internal readonly List<KeyValuePair<int, string>> buffered = new List<KeyValuePair<int, string>>();
-
-    public int masterClientId { get { return masterId; } }
 
     /// <summary>Merges into the room's properties (a null value removes the key) and tells the room.</summary>
     public void SetCustomProperties(Hashtable propertiesToSet)
@@ -119,10 +115,6 @@ public class PhotonPlayer
         set { PhotonSim.S.SetPlayerName(this, value); }
     }
     public Hashtable customProperties { get { return props; } }
-    public bool isMasterClient
-    {
-        get { Room r = isLocal ? PhotonNetwork.room : room; return r != null && r.masterId == actorID && actorID > 0; }
-    }
 
     /// <summary>Merges into this player's properties (a null value removes the key); the room learns of it.</summary>
     public void SetCustomProperties(Hashtable propertiesToSet)
@@ -144,7 +136,6 @@ public struct PhotonMessageInfo
         sender = player; time = timestamp; photonView = view;
     }
 
-    public double timestamp { get { return time; } }
     public override string ToString() { return "[PhotonMessageInfo: Sender='" + sender + "' Senttime=" + time + "]"; }
 }
 
@@ -162,7 +153,6 @@ public class PhotonStream
     }
 
     public bool isWriting { get { return write; } }
-    public bool isReading { get { return !write; } }
     public int Count { get { return data.Count; } }
 
     public void SendNext(object obj)
@@ -175,7 +165,6 @@ public class PhotonStream
         if (write) { UnityEngine.Debug.LogError("Error: you cannot read this stream that you are writing!"); return null; }
         return readIndex < data.Count ? data[readIndex++] : null;
     }
-    public object PeekNext() { return !write && readIndex < data.Count ? data[readIndex] : null; }
     public object[] ToArray() { return data.ToArray(); }
 }
 

@@ -58,7 +58,6 @@ public class PhotonView : UnityEngine.MonoBehaviour
         PhotonSim.S.SendRpc(this, methodName, target, parameters ?? new object[0]);
     }
 
-    public void TransferOwnership(PhotonPlayer newOwner) { TransferOwnership(newOwner == null ? 0 : newOwner.ID); }
     public void TransferOwnership(int newOwnerId) { PhotonSim.S.TransferOwnership(this, newOwnerId); }
 
     /// <summary>Takes the view over for the local player (the owner grants it).</summary>

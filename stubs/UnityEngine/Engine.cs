@@ -189,24 +189,9 @@ namespace UnityEngine
             if (!co.done) coroutines.Add(co);
             return co;
         }
-        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine c in coroutines) if (c.owner == (object)owner && c.stack.Contains(routine)) c.done = true;
-        }
-        internal static void StopCoroutine(MonoBehaviour owner, string name)
-        {
-            foreach (Coroutine c in coroutines)
-                if (c.owner == (object)owner && c.stack.Any(e => e.GetType().Name.StartsWith("<" + name + ">"))) c.done = true;
-        }
-        internal static void StopCoroutines(MonoBehaviour owner) { foreach (Coroutine c in coroutines) if (c.owner == (object)owner) c.done = true; }
         internal static void StopCoroutinesIn(GameObject go)
         {
             foreach (Coroutine c in coroutines) if (c.owner.gameObject != null && c.owner.transform.IsChildOf(go.transform)) c.done = true;
-        }
-        internal static IEnumerator InvokeLater(MonoBehaviour owner, string method, float time)
-        {
-            yield return new WaitForSeconds(time);
-            SendMessage(owner, method);
         }
 
         static bool Ready(Coroutine co)

@@ -22,8 +22,6 @@ namespace UnityEngine.EventSystems
         public PointerEventData() : base(null) { }
 
         public Vector2 position { get; set; }
-        public Vector2 delta { get; set; }
-        public Vector2 pressPosition { get; set; }
         /// <summary>The object being dragged.</summary>
         public GameObject pointerDrag { get; set; }
     }

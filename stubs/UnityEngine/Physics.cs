@@ -180,11 +180,6 @@ namespace UnityEngine
         {
             return RaycastAll(origin, direction, float.PositiveInfinity, ~0);
         }
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance)
-        {
-            return RaycastAll(origin, direction, maxDistance, ~0);
-        }
-        public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray.origin, ray.direction); }
 
         /// <summary>Every enabled collider whose world bounds the ray passes through, nearest first.</summary>
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)

@@ -71,17 +71,12 @@ namespace UnityEngine
             if (i < 0) { m_Names.Add(name); m_Values.Add(value); }
             else m_Values[i] = value;
         }
-        object Get(string name) { int i = m_Names.IndexOf(name); return i < 0 ? null : m_Values[i]; }
 
         public void SetBool(string name, bool value) { Set(name, value); }
         public void SetFloat(string name, float value) { Set(name, value); }
         public void SetInteger(string name, int value) { Set(name, value); }
-        /// <summary>A trigger stays set (GetBool true) until ResetTrigger: no transition consumes it here.</summary>
+        /// <summary>A trigger stays set: no transition consumes it here.</summary>
         public void SetTrigger(string name) { Set(name, true); }
-        public void ResetTrigger(string name) { Set(name, false); }
-        public bool GetBool(string name) { return Get(name) is bool b && b; }
-        public float GetFloat(string name) { return Get(name) is float f ? f : 0f; }
-        public int GetInteger(string name) { return Get(name) is int i ? i : 0; }
 
         public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
         {
@@ -97,7 +92,6 @@ namespace UnityEngine
         public string playing;
 
         public bool Play(string animation) { playing = animation; return true; }
-        public void Stop() { playing = null; }
         public bool IsPlaying(string name) { return playing != null && playing == name; }
     }
 
@@ -134,11 +128,8 @@ namespace UnityEngine
         public void SetColor(string name, Color value) { m_Colors[name] = value; }
         public Color GetColor(string name) { return m_Colors.TryGetValue(name, out Color c) ? c : Color.white; }
         public void SetFloat(string name, float value) { m_Floats[name] = value; }
-        public float GetFloat(string name) { return m_Floats.TryGetValue(name, out float f) ? f : 0f; }
         public void SetTexture(string name, Texture value) { m_Textures[name] = value; }
         public Texture GetTexture(string name) { return m_Textures.TryGetValue(name, out Texture t) ? t : null; }
-        /// <summary>The colour properties set so far, for the host's inspect.</summary>
-        public IEnumerable<KeyValuePair<string, Color>> colors { get { return m_Colors; } }
     }
 
     public class Renderer : Component
@@ -196,7 +187,6 @@ namespace UnityEngine
     {
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
     }
 
     // ---- legacy GUI ----
@@ -224,7 +214,6 @@ namespace UnityEngine
         /// <summary>The text of every Label call this frame; the engine clears it before OnGUI.</summary>
         public static List<string> Labels = new List<string>();
 
-        public static void Label(Rect position, string text) { Labels.Add(text); }
         public static void Label(Rect position, string text, GUIStyle style) { Labels.Add(text); }
     }
 }

@@ -18,8 +18,6 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float fixedDeltaTime = 0.02f;
-        public static int frameCount { get { return Engine.FrameCount; } }
 
         internal static void Advance()
         {
@@ -45,7 +43,6 @@ namespace UnityEngine
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     public static class Input
@@ -84,7 +81,6 @@ namespace UnityEngine
         public static string loadedLevelName { get; internal set; } = "";
         public static int targetFrameRate;
         public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "lacrosse-data");
-        public static bool isPlaying = true;
 
         public static void LoadLevel(int index) { Engine.QueueLoad(index); }
         public static void LoadLevel(string name) { Engine.QueueLoad(name); }
@@ -118,7 +114,6 @@ namespace UnityEngine
             Object o = Load(path);
             return o != null && type.IsInstanceOfType(o) ? o : null;
         }
-        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
     }
 
     public static class PlayerPrefs
@@ -157,15 +152,12 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value) { Values[key] = value; Save(); }
-        public static void SetFloat(string key, float value) { Values[key] = value; Save(); }
         public static void SetString(string key, string value) { Values[key] = value; Save(); }
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { return Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0f) { return Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
         public static void DeleteAll() { Values.Clear(); Save(); }
         /// <summary>Every key with its value, for the host's `prefs` command.</summary>
         public static IEnumerable<KeyValuePair<string, object>> All() { return Values.OrderBy(kv => kv.Key, StringComparer.Ordinal); }
@@ -177,9 +169,6 @@ namespace UnityEngine
         public static void Log(object message) { if (Engine.LogEnabled) Console.WriteLine("[log] " + message); }
         public static void LogWarning(object message) { Log(message); }
         public static void LogError(object message) { Log(message); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
     }
 }
