@@ -191,10 +191,7 @@ public static class Host
         Input.SetTouches(new Touch { fingerId = 5, position = js.center, phase = TouchPhase.Began });
         Frames(1);
         for (int i = 0; i < n; i++) { Input.SetTouches(new Touch { fingerId = 5, position = at, phase = TouchPhase.Moved }); Frames(1); }
-        Input.SetTouches(new Touch { fingerId = 5, position = at, phase = TouchPhase.Ended });
-        Frames(1);
-        Input.SetTouches();
-        Frames(1);
+        Lift(5, at);
     }
 
     static void Swipe(int dir)
@@ -207,10 +204,7 @@ public static class Host
             Input.SetTouches(new Touch { fingerId = 1, position = start + new Vector2(dir * 60f * i, 0), deltaPosition = new Vector2(dir * 60f, 0), phase = TouchPhase.Moved });
             Frames(1);
         }
-        Input.SetTouches(new Touch { fingerId = 1, position = start + new Vector2(dir * 300f, 0), phase = TouchPhase.Ended });
-        Frames(1);
-        Input.SetTouches();
-        Frames(1);
+        Lift(1, start + new Vector2(dir * 300f, 0));
     }
 
     static void Hold(int side, int n)
@@ -223,7 +217,13 @@ public static class Host
         Input.SetTouches(new Touch { fingerId = 2, position = at, deltaPosition = new Vector2(side * 20f, 0f), phase = TouchPhase.Moved });
         Frames(1);
         for (int i = 0; i < n; i++) { Input.SetTouches(new Touch { fingerId = 2, position = at, phase = TouchPhase.Stationary }); Frames(1); }
-        Input.SetTouches(new Touch { fingerId = 2, position = at, phase = TouchPhase.Ended });
+        Lift(2, at);
+    }
+
+    /// <summary>The finger leaves the screen at `at`: one frame with the touch Ended, then one with no touch.</summary>
+    static void Lift(int finger, Vector2 at)
+    {
+        Input.SetTouches(new Touch { fingerId = finger, position = at, phase = TouchPhase.Ended });
         Frames(1);
         Input.SetTouches();
         Frames(1);
