@@ -221,7 +221,6 @@ public class mOnlineControl : MonoBehaviour
 		if((Time.time - time_Since_Queued) > 5){
 			Debug.Log(PhotonNetwork.room.name);
 			PhotonNetwork.LeaveRoom();
-			JoinSQLRoom();
 			time_Since_Queued = Time.time;
 		}
 
@@ -371,11 +370,12 @@ public class mOnlineControl : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Leaving a room, including during the ranked retry, ends the whole connection.
+	/// Leaving a room ends the whole connection, except during the ranked retry: back on the master
+	/// server, OnConnectedToMaster searches again with the widened window.
 	/// </summary>
 	public virtual void OnLeftRoom()
 	{
-		Disconnect();
+		if(networkState != update_State.seeking_Player) Disconnect();
 	}
 
 	public void SeekRankedMatch(){

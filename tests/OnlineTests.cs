@@ -81,23 +81,24 @@ public class OnlineTests
         Assert.False(PhotonNetwork.connected);
         MenuHost.Call("mOnlineUI BackFromFreinds");
 
-        // ranked: the room two levels up is outside the window, so the client opens its own
+        // ranked: the room two levels up is outside the first window, so the client opens its own
         MenuHost.Call("mOnlineUI OnClickRankedFindMatch");
         Host.Frames(4);
         Assert.Equal("Looking for opponent...", Status);
         Assert.Equal(1, PhotonNetwork.room.customProperties["C0"]);
-        // after its wait it leaves the room; OnLeftRoom disconnects, so the search stops there
-        Host.Seconds(15);
-        Assert.True(Logged("LeaveRoom"));
-        Assert.False(PhotonNetwork.connected);
-        Assert.Single(PhotonRemote.Rooms());
-
-        MenuHost.Call("mOnlineUI OnClickRankedFindMatch");
-        Host.Frames(4);
-        Assert.True(PhotonNetwork.inRoom);
         MenuHost.Call("mOnlineUI OnClickExit");
         Assert.False(ui.Main_Panel.activeSelf);
         Assert.False(PhotonNetwork.connected);
+
+        // each retry leaves its room and searches one level wider: FAR is joined on the third attempt
+        MenuHost.Call("mMainMenuController ClickOnline");
+        MenuHost.Call("mOnlineUI OnClickRankedFindMatch");
+        PhotonRemote.ClearLog();
+        Host.Seconds(30);
+        Assert.Equal(2, PhotonRemote.Log.Count(l => l.StartsWith("LeaveRoom")));
+        Assert.False(Logged("Disconnect"));
+        Assert.Equal("FAR", PhotonNetwork.room.name);
+        Assert.Equal("Arena_Scene", Application.loadedLevelName);
         Assert.Empty(Engine.Errors);
     }
 
