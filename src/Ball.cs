@@ -396,12 +396,9 @@ public class Ball : Photon.MonoBehaviour {
 
     [PunRPC]
     private void ChangeBallOwnerNetwork(int i,Vector3 truePos,Quaternion trueRot, Vector3 velo,double networkTime) {
-        // Skips an ownership message stamped earlier than the last local owner change, but only
-        // while the ball has just gone from Free to Owned here, so a stale grab cannot undo the
-        // current owner.
-        if (mBallStateManager.instance.GetState() == mBallStateManager.Ball_State.Owned &&
-            mBallStateManager.instance.getLastState() == mBallStateManager.Ball_State.Free &&
-            Last_Owner_Change_Time != 0 && networkTime < Last_Owner_Change_Time) {
+        // Skips an ownership message stamped earlier than the last owner change, in any ball
+        // state, so a stale grab cannot undo the current owner.
+        if (Last_Owner_Change_Time != 0 && networkTime < Last_Owner_Change_Time) {
             return;
         }
         

@@ -385,7 +385,7 @@ public class mArenaController : Photon.MonoBehaviour {
 			playersLocal[2].photonView.RPC("SetAIOnClients", PhotonTargets.Others, (int)playersLocal[2]._type);
 			playersLocal[3].photonView.RPC("SetAIOnClients", PhotonTargets.Others, (int)playersLocal[3]._type);
 
-			playersVisit[0].photonView.RPC("SetAIOnClients", PhotonTargets.Others, (int)playersLocal[0]._type);
+			playersVisit[0].photonView.RPC("SetAIOnClients", PhotonTargets.Others, (int)playersVisit[0]._type);
 			playersVisit[1].photonView.RPC("SetAIOnClients", PhotonTargets.Others, (int)playersVisit[1]._type);
 			playersVisit[2].photonView.RPC("SetAIOnClients", PhotonTargets.Others, (int)playersVisit[2]._type);
 			playersVisit[3].photonView.RPC("SetAIOnClients", PhotonTargets.Others, (int)playersVisit[3]._type);
