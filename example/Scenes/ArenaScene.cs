@@ -116,6 +116,8 @@ public static class ArenaScene
         arena.visitTeam = Kit.Material("Visit_Team");
         arena.players = new List<GameObject> { null, null, null, null };
         arena.oponents = new List<GameObject> { null, null, null, null };
+        arena.playersLocal = new mPlayerControl[4];
+        arena.playersVisit = new mPlayerControl[4];
         arena.LocalGoalZone = localGoal.GetComponent<BoxCollider>();
         arena.VisitGoalZone = visitGoal.GetComponent<BoxCollider>();
         arena.Local_Goalie_Area = Box("Local_Goalie_Area", new Vector3(13.5f, 0, 0), new Vector3(1, 1, 5));

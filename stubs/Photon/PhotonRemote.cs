@@ -1,7 +1,8 @@
 // The remote side of the Photon stand-in (the Photon PUN client and the Photon server cannot be had
 // here; this is an in-process plain stand-in): lets the host's `remote …` commands and the tests play
-// the other client of an online match. What the remote does reaches the local client like network
-// traffic: at the start of the next frame, while PhotonNetwork.isMessageQueueRunning is true.
+// the other client of an online match, as master or not. What the remote does reaches the local
+// client like network traffic: at the start of the next frame, while PhotonNetwork.isMessageQueueRunning
+// is true.
 // Everything the local client sends while in a room is written to Log, one readable line each.
 using System.Collections.Generic;
 using UnityEngine;
@@ -49,6 +50,17 @@ public static class PhotonRemote
     public static bool Rpc(int viewID, string method, params object[] args)
     {
         return PhotonSim.S.RemoteRpc(viewID, method, args);
+    }
+
+    /// <summary>
+    /// The remote (as master, say) instantiates Resources/prefabName: next frame it arrives here as
+    /// PhotonNetwork.Instantiate's copy does at another client, its views owned by the remote, then
+    /// OnPhotonInstantiate. Returns the first view's id (the remote's next one); 0 when the remote is
+    /// not in the local client's room or there is no such prefab.
+    /// </summary>
+    public static int Instantiate(string prefabName, Vector3 position, Quaternion rotation)
+    {
+        return PhotonSim.S.RemoteInstantiate(prefabName, position, rotation);
     }
 
     /// <summary>

@@ -1,9 +1,9 @@
 // Stand-in for the Photon server and the PUN client's connection (neither can be had here): an
 // in-process plain stand-in, not a rebuilt server. One local client (PhotonNetwork) and a server
 // holding rooms in typed lobbies; the remote side (PhotonRemote) can host rooms, join, set
-// properties, send RPCs and leave. Results and everything incoming are queued and delivered at the
-// start of the next frame (Engine.FrameStart) while PhotonNetwork.isMessageQueueRunning is true,
-// as the usual Photon callbacks broadcast to every behaviour. Engine.Resetting clears it all.
+// properties, instantiate, send RPCs and leave. Results and everything incoming are queued and
+// delivered at the start of the next frame (Engine.FrameStart) while PhotonNetwork.isMessageQueueRunning
+// is true, as the usual Photon callbacks broadcast to every behaviour. Engine.Resetting clears it all.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -642,6 +642,15 @@ internal sealed class PhotonSim
             InvokeRpc(v, method, args, new PhotonMessageInfo(p, PhotonNetwork.time, v), true);
         }, true);
         return true;
+    }
+
+    internal int RemoteInstantiate(string prefabName, Vector3 position, Quaternion rotation)
+    {
+        PhotonPlayer p = RemotePlayer;
+        if (!InLocalRoom(p) || !(Resources.Load(prefabName) is GameObject)) return 0;
+        int id = NextViewId(p.ID);
+        Enqueue(ok => { if (ok) Instantiate(prefabName, position, rotation, null, p, id); }, true);
+        return id;
     }
 
     internal bool RemoteLeave()
