@@ -47,6 +47,31 @@ public class OnlineTests
 
     static int BallView { get { return mArenaController.instance.Ball.photonView.viewID; } }
 
+    /// <summary>
+    /// The remote, as master, sends the set-up InitScene sends (as `remote log` shows it when this
+    /// client is master): the ball, the eight players at the spawn spots with their slots and AI, the rolls.
+    /// </summary>
+    static void RemoteSetsUp()
+    {
+        var a = mArenaController.instance;
+        Transform[] at = { a.localPosition1, a.localPosition2, a.localPosition3, a.localGoalie, a.visitorPosition1, a.visitorPosition2, a.visitorPosition3, a.visitorGoalie };
+        string[] ids = { "P05", "P06", "P07", "P08", "P01", "P02", "P03", "P04" };
+        PhotonRemote.SetProperties(new Hashtable { { "LOADED", 1 } });
+        int ball = PhotonRemote.Instantiate("Ball", a.ball_Pos.position, Quaternion.identity);
+        PhotonRemote.Rpc(ball, "Set_Ball");
+        for (int i = 0; i < 8; i++)
+        {
+            PhotonRemote.Instantiate("Lacrosse_Player", at[i].position, Quaternion.identity);
+            if (i > 3) PhotonRemote.Rpc(ball + 1 + i, "SetOwnership");
+            PhotonRemote.Rpc(ball + 1 + i, "SetPlayerOnClients", i, ids[i], "STICK_DEFAULT", "JERSEY_DEFAULT", "SHOES_DEFAULT");
+        }
+        PhotonRemote.Rpc(ball, "Init_AI");
+        for (int i = 0; i < 8; i++) PhotonRemote.Rpc(ball + 1 + i, "SetAIOnClients", i % 4 == 3 ? 1 : 0);
+        PhotonRemote.Rpc(ball, "Transition_Fade");
+        PhotonRemote.Rpc(ball, "SetArenaOnlineState", (int)mArenaStateManager.InGameState.WAITING_ON_PLAYERS);
+        for (int i = 1; i <= 4; i++) PhotonRemote.Rpc(ball + i, "Network_Block_Precalculation", 100f);
+    }
+
     [Fact]
     public void PanelPrivateRoomsAndRankedSearchThroughTheMenu()
     {
@@ -139,6 +164,43 @@ public class OnlineTests
     }
 
     [Fact]
+    public void OnlineMatchAsNonMasterWithTheRemoteAsMaster()
+    {
+        Panel();
+        Host_("R1", 1);
+        MenuHost.Call("mOnlineUI OnClickRankedFindMatch");
+        Host.Seconds(1);
+        Assert.False(PhotonNetwork.isMasterClient);
+        Assert.Equal(mArenaStateManager.InGameState.INIT_SCENE, mArenaStateManager.instance.GetState());
+        RemoteSetsUp();
+        Host.Frames(2);
+        var a = mArenaController.instance;
+        Assert.Equal(1, a.mTeamID);
+        Assert.Equal("P01", a.playersVisit[0].m_Data.GetPlayerID());
+        Assert.True(a.playersVisit[0].photonView.isMine);
+        Assert.False(a.playersLocal[0].photonView.isMine);
+        MenuHost.Call("MatchUIController ClickReadyButton");
+        PhotonRemote.SetProperties(new Hashtable { { "Ready", 1 } });
+        Host.Frames(3);
+        Assert.Same(a.playersVisit[2].gameObject, a.Ball.inputPlayer);
+        Host.Seconds(3.5f);
+        Assert.Equal(mArenaStateManager.InGameState.PLAYING, mArenaStateManager.instance.GetState());
+
+        // this client takes the ball and shoots past the remote's goalie; the remote's goal counts too
+        foreach (string l in new[] { "stick 1 0 30", "key w 40", "call mArenaInput PressB", "frames 40", "call mArenaInput ReleaseB", "seconds 1" }) Host.Run(l);
+        Assert.Equal(1, a.score_visiting);
+        Assert.True(Logged("Network_Goal(0)"));
+        PhotonRemote.Rpc(BallView, "Network_Goal", 1);
+        Host.Frames(2);
+        Assert.Equal(1, a.score_local);
+        for (int i = 0; i < 4; i++) MenuHost.Call("MatchUIController SCORE_CHEAT");
+        Host.Frames(2);
+        Assert.Equal("VICTORY", MatchUIController.instance.heading_Text.text);
+        Assert.Equal(2, mConstants.GetLevel());
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
     public void LobbyFilterAdmitsTheOwnLevelAndWidensOneLevelEachSideUpToThree()
     {
         // the search count after a room was made (2), and one past the cap (5 → 3)
@@ -218,5 +280,13 @@ public class OnlineTests
         Host.Frames(1);
         Assert.Equal(3f, ball.transform.position.x, 1);
         Assert.Equal(mBallStateManager.Ball_State.Deflected, mBallStateManager.instance.GetState());
+
+        // a stale ownership message cannot undo the owner, whatever state the ball came from
+        mPlayerControl mine = mArenaController.instance.playersLocal[0], theirs = mArenaController.instance.playersVisit[0];
+        theirs.stateManager.SetState(mPlayerStateManager.Player_State.CONTROLLING, false);
+        ball.ChangeOwner(mine, true);
+        PhotonRemote.Rpc(BallView, "ChangeBallOwnerNetwork", theirs.onlinePlayerID, at, Quaternion.identity, Vector3.zero, now - 1);
+        Host.Frames(1);
+        Assert.Same(mine.gameObject, ball.owner);
     }
 }
