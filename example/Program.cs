@@ -231,7 +231,7 @@ public static class Host
 
     static string PathOf(Transform t) { return t.parent == null ? t.gameObject.name : PathOf(t.parent) + "/" + t.gameObject.name; }
 
-    /// <summary>The screen: every active Text, Image, Button and GUI label, with its object path.</summary>
+    /// <summary>The screen: every active Text, Image, Button and GUI label (font size), with its object path; what is heard.</summary>
     public static string Show()
     {
         var sb = new System.Text.StringBuilder();
@@ -241,8 +241,10 @@ public static class Host
             else if (c is Image i) sb.AppendLine(PathOf(i.transform) + " [Image] sprite=" + (i.sprite == null ? "none" : i.sprite.name)
                 + " color=" + i.color + (i.fillAmount < 1f ? " fill=" + i.fillAmount.ToString("0.00", CultureInfo.InvariantCulture) : ""));
             else if (c is Button b) sb.AppendLine(PathOf(b.transform) + " [Button] " + (b.interactable ? "interactable" : "disabled"));
+            else if (c is AudioSource a && a.isPlaying) sb.AppendLine(PathOf(a.transform) + " [Audio] playing " + (a.clip == null ? "none" : a.clip.name));
         }
-        foreach (string label in GUI.Labels) sb.AppendLine("[GUI] \"" + label + "\"");
+        for (int n = 0; n < GUI.Labels.Count; n++) sb.AppendLine("[GUI] size " + GUI.FontSizes[n] + " \"" + GUI.Labels[n] + "\"");
+        sb.AppendLine("[Audio] listener volume " + AudioListener.volume.ToString(CultureInfo.InvariantCulture));
         return sb.ToString();
     }
 

@@ -80,12 +80,11 @@ public static class FootballScene
         Kit.Button("Home", hud.transform).gameObject.AddComponent<HomeButtonHUD>();
         arena.joystick = Kit.Add<Joystick_Script>("Joystick", hud.transform);
 
-        // the visiting team's shield beside the pitch: Brazil's until a "Visit" is stored
+        // the visiting team's shield beside the pitch; AskVisitShield picks its sprite
         var visitShield = Kit.Add<SpriteRenderer>("Visit_Shield");
         visitShield.transform.position = new Vector3(12f, 4f, 30f);
         var ask = visitShield.gameObject.AddComponent<AskVisitShield>();
         for (int i = 0; i < Teams.Length; i++) ask.shields[i] = Kit.Sprite(Teams[i]);
-        visitShield.sprite = ask.shields[7];
 
         GameObject coreObject = Kit.Obj("CoreGame", null, typeof(AudioSource));
         var core = coreObject.AddComponent<CoreGame>();

@@ -42,7 +42,7 @@ namespace UnityEngine
             foreach (GameObject go in objects) go.destroyed = true;
             objects.Clear(); coroutines.Clear(); pendingDestroys.Clear(); scenes.Clear(); resources.Clear();
             pendingLoad = null; loading = false; prefabDepth = 0; FrameCount = 0; Errors.Clear();
-            Time.Reset(); Input.Reset(); PlayerPrefs.Forget(); AudioListener.volume = 1f; GUI.Labels.Clear();
+            Time.Reset(); Input.Reset(); PlayerPrefs.Forget(); AudioListener.volume = 1f; GUI.Labels.Clear(); GUI.FontSizes.Clear();
             Application.loadedLevel = -1; Application.loadedLevelName = "";
             Random.InitState(0);
         }
@@ -88,7 +88,7 @@ namespace UnityEngine
             foreach (MonoBehaviour b in Behaviours().ToList()) if (Live(b)) SendMessage(b, "Update");
             RunCoroutines();
             foreach (MonoBehaviour b in Behaviours().ToList()) if (Live(b)) SendMessage(b, "LateUpdate");
-            GUI.Labels.Clear();
+            GUI.Labels.Clear(); GUI.FontSizes.Clear();
             foreach (MonoBehaviour b in Behaviours().ToList()) if (Live(b)) SendMessage(b, "OnGUI");
             float now = Time.time;
             foreach (var d in pendingDestroys.Where(d => d.at <= now).ToList()) { pendingDestroys.Remove(d); DestroyNow(d.obj); }

@@ -213,7 +213,9 @@ namespace UnityEngine
     {
         /// <summary>The text of every Label call this frame; the engine clears it before OnGUI.</summary>
         public static List<string> Labels = new List<string>();
+        /// <summary>The style's font size of each label in Labels, in the same order.</summary>
+        public static List<int> FontSizes = new List<int>();
 
-        public static void Label(Rect position, string text, GUIStyle style) { Labels.Add(text); }
+        public static void Label(Rect position, string text, GUIStyle style) { Labels.Add(text); FontSizes.Add(style.fontSize); }
     }
 }
