@@ -11,10 +11,9 @@ public class AskVisitShield : MonoBehaviour
 		{
 			shieldPlayedEnabled = "Brazil";
 		}
-		else
 		{
-			// The sprite whose asset name equals the stored "Visit" value replaces the renderer's
-			// sprite. If no sprite matches, the sprite stays as it was.
+			// The sprite whose asset name equals the stored "Visit" value, or "Brazil" when none is
+			// stored, replaces the renderer's sprite. If no sprite matches, the sprite stays as it was.
 			foreach(Sprite s in shields)
 			{
 				if(s.name == shieldPlayedEnabled)

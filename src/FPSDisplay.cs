@@ -14,9 +14,9 @@ public class FPSDisplay : MonoBehaviour {
     private void Awake()
     {
         // Computed once, so resizing the screen later has no effect. A height of 1080 gives h = 21
-        // and fontSize = 21 * 2 / 100 = 0 in integer math.
+        // and fontSize = 21.
         h = Screen.height * 2 / 100;
-        fontSize = (h*2) / 100;
+        fontSize = h;
         instance = this;
     }
 

@@ -195,6 +195,7 @@ public class MenuTests
         MenuHost.Named(dir);
         Host.Frames(1);
         Assert.Contains(GUI.Labels, l => l.Contains("fps"));
+        Assert.True(GUI.FontSizes[0] > 0);
         MenuHost.Call("mMuteButton Toggle");
         Assert.Equal(0f, AudioListener.volume);
 
