@@ -99,7 +99,7 @@ public class mLockerRoomEquipmentPanel : MonoBehaviour
             SetActiveData(selectedItemList[equipment_Index]);
         }else
         {
-            // With no owned items nothing is selected, and equip should not be used because
+            // With no owned items nothing is selected, and the equip button is turned off because
             // OnClickEquip would index an empty list.
             SetActiveToEmpty();
         }
@@ -204,6 +204,7 @@ public class mLockerRoomEquipmentPanel : MonoBehaviour
         item_Name_Label.text = "No item";
         item_Description_Label.text = string.Empty;
         item_Icon.sprite = null;
+        equipButton.interactable = false;
     }
 
     private void SetActiveData(mItemData itemData)

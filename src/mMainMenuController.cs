@@ -164,6 +164,7 @@ public class mMainMenuController : MonoBehaviour {
         // and the fade-out.
         mSceenTransition = CloseLockerRoom;
         mSceenTransition += OpenMainMenu;
+        mSceenTransition += mLockerRoomAnimationController.instance.DestroyCharacters;
         StartCoroutine(TweentMenus());
     }
 
@@ -187,7 +188,7 @@ public class mMainMenuController : MonoBehaviour {
         mGameManager.instance.PlayAudioFile(sfx_Enter_Lockerroom);
         mSceenTransition = CloseLockerRoom;
         mSceenTransition += OpenMainMenu;
-        // This path also removes the locker-room characters while the screen is dark.
+        // The locker-room characters are removed while the screen is dark.
         mSceenTransition += mLockerRoomAnimationController.instance.DestroyCharacters;
         StartCoroutine(TweentMenus());
     }

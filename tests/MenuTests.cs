@@ -51,6 +51,14 @@ public class MenuTests
         Assert.True(mMainMenuController.instance.MainMenu.activeSelf);
         Assert.False(mMainMenuController.instance.LockerRoom3D.activeSelf);
         Assert.Empty(poses);
+
+        // the menu's own leave button clears the models too, so entering again poses four
+        MenuHost.Locker();
+        MenuHost.Call("mMainMenuController ClickLeaveLockerRoom");
+        Host.Seconds(1.2f);
+        Assert.Empty(poses);
+        MenuHost.Locker();
+        Assert.Equal(4, poses.Count);
     }
 
     [Fact]
@@ -77,6 +85,10 @@ public class MenuTests
         MenuHost.Call("mLockerRoomEquipmentPanel OnClickRight");
         MenuHost.Call("mLockerRoomEquipmentPanel OnClickRight");
         Assert.Equal("Trainers", eq.item_Name_Label.text);
+        MenuHost.Call("mMainMenuController ResetData");
+        MenuHost.Call("mEquipmentUICharacterSlot#2 OnClick");
+        Assert.Equal("No item", eq.item_Name_Label.text);
+        Assert.False(eq.equipButton.interactable);
 
         MenuHost.Call("mLockerRoomUI CloseButtonClicked");
         Assert.Equal("105", mLockerRoomStatsPanel.instance.speed_Text_Value.text);
