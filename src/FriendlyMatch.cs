@@ -22,6 +22,9 @@ public class FriendlyMatch : MonoBehaviour
 	{
 		// The competition kind is stored before the scene load so the next scene can read it.
 		PlayerPrefs.SetString ("KindCompetition", "Friendly");
+		// Not a campaign challenge: no reward, and a copy of the player's team as opponent.
+		mDataManager.instance.active_Challenge_Data = null;
+		mDataManager.instance.SetOpposingTeam (new mTeamData (mDataManager.instance.GetActiveTeam ().GenerateTeamXMLNode (new System.Xml.XmlDocument ())));
 		StartCoroutine (LoadScene ("Arena_Scene"));
 	}
 

@@ -173,13 +173,13 @@ public class mDataManager{
             Player_Data.LoadXml(_Stream_Reader.ReadToEnd());
             _Stream_Reader.Close();
             XmlNodeList _Team_Nodes = Player_Data.ChildNodes[1].SelectSingleNode("Player_Teams").ChildNodes;
-            // Each team node overwrites the last, so only the final team ends up as both active
-            // and opposing team.
+            // Each team node overwrites the last, so only the final team ends up as active team,
+            // and a copy read from the same node as opposing team.
             foreach (XmlNode _Node in _Team_Nodes)
             {
                 mTeamData currentTeamHolder = new mTeamData(_Node);
                 activeTeam = currentTeamHolder;
-                opposingTeam = currentTeamHolder;
+                opposingTeam = new mTeamData(_Node);
             }
         } else
         {
@@ -190,7 +190,7 @@ public class mDataManager{
             {
                 mTeamData currentTeamHolder = new mTeamData(_Node);
                 activeTeam = currentTeamHolder;
-                opposingTeam = currentTeamHolder;
+                opposingTeam = new mTeamData(_Node);
             }
         }
         

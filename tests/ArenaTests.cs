@@ -119,6 +119,14 @@ public class ArenaTests
         Assert.Equal(0, Application.loadedLevel);
         Assert.Contains("\"First Match\"", Host.Show());
         Assert.DoesNotContain("Challenge2/Name [Text] \"Locked\"", Host.Show());
+
+        // a friendly after it: the player's team (its own players) as opponent, and a win pays nothing
+        Run("call mMainMenuController CloseCampeignOpenMainMenu", "call FriendlyMatch OnClick", "seconds 1");
+        Assert.Equal("Custom Team", MatchUIController.instance.Visitor_Name.text);
+        Assert.NotSame(A.playersLocal[0].m_Data, A.playersVisit[0].m_Data);
+        KickOff();
+        for (int i = 0; i < 5; i++) Run("call MatchUIController SCORE_CHEAT", "seconds 4.5");
+        Assert.Equal(100, PlayerPrefs.GetInt(mConstants.PLAYER_MONEY_ID));
     }
 
     [Fact]

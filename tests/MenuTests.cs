@@ -173,6 +173,8 @@ public class MenuTests
     public void CampaignShowsLevelLocksAndTheTrainingLineUpAndStartLoadsTheArena()
     {
         MenuHost.Named(MenuHost.NewDir());
+        // before a challenge the opponent is a copy of the player's team, not the same players
+        Assert.NotSame(MenuHost.Team.GetPlayer1(), mDataManager.instance.GetOpposingTeam().GetPlayer1());
         MenuHost.Call("mMainMenuController ClickCampeign");
         var ui = mCampeignUI.instance;
         Assert.Equal("1/3", ui.level_1_Challenge_Text.text);
