@@ -51,6 +51,14 @@ public class MenuTests
         Assert.True(mMainMenuController.instance.MainMenu.activeSelf);
         Assert.False(mMainMenuController.instance.LockerRoom3D.activeSelf);
         Assert.Empty(poses);
+
+        // the menu's own leave button clears the models too, so entering again poses four
+        MenuHost.Locker();
+        MenuHost.Call("mMainMenuController ClickLeaveLockerRoom");
+        Host.Seconds(1.2f);
+        Assert.Empty(poses);
+        MenuHost.Locker();
+        Assert.Equal(4, poses.Count);
     }
 
     [Fact]
@@ -77,6 +85,10 @@ public class MenuTests
         MenuHost.Call("mLockerRoomEquipmentPanel OnClickRight");
         MenuHost.Call("mLockerRoomEquipmentPanel OnClickRight");
         Assert.Equal("Trainers", eq.item_Name_Label.text);
+        MenuHost.Call("mMainMenuController ResetData");
+        MenuHost.Call("mEquipmentUICharacterSlot#2 OnClick");
+        Assert.Equal("No item", eq.item_Name_Label.text);
+        Assert.False(eq.equipButton.interactable);
 
         MenuHost.Call("mLockerRoomUI CloseButtonClicked");
         Assert.Equal("105", mLockerRoomStatsPanel.instance.speed_Text_Value.text);
@@ -161,6 +173,8 @@ public class MenuTests
     public void CampaignShowsLevelLocksAndTheTrainingLineUpAndStartLoadsTheArena()
     {
         MenuHost.Named(MenuHost.NewDir());
+        // before a challenge the opponent is a copy of the player's team, not the same players
+        Assert.NotSame(MenuHost.Team.GetPlayer1(), mDataManager.instance.GetOpposingTeam().GetPlayer1());
         MenuHost.Call("mMainMenuController ClickCampeign");
         var ui = mCampeignUI.instance;
         Assert.Equal("1/3", ui.level_1_Challenge_Text.text);
@@ -195,6 +209,7 @@ public class MenuTests
         MenuHost.Named(dir);
         Host.Frames(1);
         Assert.Contains(GUI.Labels, l => l.Contains("fps"));
+        Assert.True(GUI.FontSizes[0] > 0);
         MenuHost.Call("mMuteButton Toggle");
         Assert.Equal(0f, AudioListener.volume);
 
