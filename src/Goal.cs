@@ -31,12 +31,14 @@ public class Goal : MonoBehaviour {
 
   /// <summary>
   /// While the ball sits free in the area the keeper keeps rolling to deflect it on every physics
-  /// step.
+  /// step; a shot released inside the area is judged as if it had just entered.
   /// </summary>
   void OnTriggerStay(Collider other) {
     if(mArenaStateManager.instance.GetState() != mArenaStateManager.InGameState.PLAYING)
       return;
 
+    if (other.transform.tag == "Ball" && mBallStateManager.instance.GetState() == mBallStateManager.Ball_State.Shot)
+      OnTriggerEnter(other);
     if (other.transform.tag == "Ball" && mBallStateManager.instance.GetState() == mBallStateManager.Ball_State.Free) {
       mPlayerControl goalkeeper;
       // Index 3 of each team's array is taken to be the keeper.
