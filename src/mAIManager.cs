@@ -127,13 +127,13 @@ public class mAIManager : MonoBehaviour
         float teammateFirstDist = Vector3.Distance(mArenaController.instance.Ball.transform.position, teammates[0].transform.position);
         float teammateSecondDist = Vector3.Distance(mArenaController.instance.Ball.transform.position, teammates[1].transform.position);
 
-        // If we're the shortest
-        if (playerDistance < teammateFirstDist)
+        // If we're not the farthest
+        if (playerDistance < teammateFirstDist || playerDistance < teammateSecondDist)
         {
             // The player closest to the ball goes for the ball. The middle one moves to a side
             // spot on the ball's half, same z side. The farthest goes to the spot on the opposite
             // z side.
-            if (playerDistance < teammateSecondDist)
+            if (playerDistance < teammateFirstDist && playerDistance < teammateSecondDist)
             {
                 target = mArenaController.instance.Ball.transform.position;
             }
