@@ -18,9 +18,9 @@ public class mMathConstants
 
 	public static float GetAngleBetweenTwoVectors(Vector3 A, Vector3 B){
 		
-		// Unlike the transform overload, this measures against B's own position vector rather than
-		// a facing direction.
-		Vector2 aVector = (new Vector2(A.x, A.z) - new Vector2(B.x, B.z)).normalized;
+		// Unlike the transform overload, this measures between the two directions themselves, on
+		// the ground plane.
+		Vector2 aVector = new Vector2(A.x, A.z);
 		
 		float angle = Vector2.Angle(aVector, new Vector2(B.x, B.z));
 
