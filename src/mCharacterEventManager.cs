@@ -450,8 +450,8 @@ public class mCharacterEventManager : MonoBehaviour {
             end_Position = new Vector3(end_Position.x, end_Position.y, -9f);
 
         // Keeps the landing spot at least 4 units from the point (15,0,0) or (-15,0,0), chosen by
-        // the sign of z, by pushing it out to the 4-unit circle.
-        if (end_Position.z > 0f) {
+        // the sign of x, by pushing it out to the 4-unit circle.
+        if (end_Position.x > 0f) {
             if (Vector3.Distance(new Vector3(15f, 0, 0), end_Position) < (4f)) {
                 Vector3 _Dir = (new Vector3(15f, 0, 0) - end_Position).normalized;
                 end_Position = new Vector3(15f, 0, 0) + (_Dir * (4f));
