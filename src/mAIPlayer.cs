@@ -575,7 +575,7 @@ public class mAIPlayer : mAIInterface
 				}
 				else
 				{
-					desiredVelocity = obstacleInWay.gameObject.transform.position + (desiredVelocity - obstacleInWay.gameObject.transform.position).normalized * (obstacleInWay.radius + 0.1f);
+					desiredVelocity = obstacleInWay.gameObject.transform.position + (_Target - obstacleInWay.gameObject.transform.position).normalized * (obstacleInWay.radius + 0.1f);
 				}
 
 			}
