@@ -80,8 +80,8 @@ public class mMathConstants
 	}
 
 	/// <summary>
-	/// True when no opponent-tagged collider lies along the ray, apart from _Exception; the ray is
-	/// not cut off at the target, so opponents beyond it also count.
+	/// True when no opponent-tagged collider lies along the ray up to the target, apart from
+	/// _Exception; opponents beyond the target do not count.
 	/// </summary>
 	public static bool isLineClear(mPlayerControl source, Vector3 target, GameObject _Exception){
 		
@@ -101,7 +101,7 @@ public class mMathConstants
 
 		
 		
-		RaycastHit[] hits =  Physics.RaycastAll(source_Pos, (target_Pos - source_Pos).normalized);
+		RaycastHit[] hits =  Physics.RaycastAll(source_Pos, (target_Pos - source_Pos).normalized, Vector3.Distance(source_Pos, target_Pos));
 		
 		for(int i = 0; i < hits.Length; i++){
 			if(hits[i].transform.tag == their_Tag){				//check if the raycast is hitting the player

@@ -181,6 +181,11 @@ namespace UnityEngine
             return RaycastAll(origin, direction, float.PositiveInfinity, ~0);
         }
 
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance)
+        {
+            return RaycastAll(origin, direction, maxDistance, ~0);
+        }
+
         /// <summary>Every enabled collider whose world bounds the ray passes through, nearest first.</summary>
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
         {
