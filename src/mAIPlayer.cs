@@ -53,16 +53,15 @@ public class mAIPlayer : mAIInterface
 	private mPlayerControl enemyGoalie;
 
 	/// <summary>
-	/// Teammates are the other two of the first three slots of the player's own team list; slot 3
-	/// is always taken as the enemy goalie, from the local list for both teams.
+	/// Teammates are the other two of the first three slots of the player's own team list. The
+	/// enemy goalie, slot 3 of the other team's list, is looked up when shooting, as the visitors
+	/// are built after the locals.
 	/// </summary>
 	public mAIPlayer(mPlayerControl control) : base(control)
 	{
 		nextReactionTime = GetRandomReactionTime();
 		if (mControl.teamID == 0)
 		{
-			enemyGoalie = mArenaController.instance.playersLocal [3];
-
 			if (mArenaController.instance.playersLocal [0] == mControl)
 			{
 				teammate1 = mArenaController.instance.playersLocal [1];
@@ -81,7 +80,6 @@ public class mAIPlayer : mAIInterface
 		}
 		else
 		{
-			enemyGoalie = mArenaController.instance.playersLocal [3];
 			if (mArenaController.instance.playersVisit [0] == mControl)
 			{
 				teammate1 = mArenaController.instance.playersVisit [1];
@@ -409,7 +407,9 @@ public class mAIPlayer : mAIInterface
 		if (offensiveDecisionTimer > OFFENSIVE_DECISION_TIME)
 		{
 			// Aims at goal height 0.25 and ignores the enemy goalie when checking the lane.
-			Vector3 goalPostion = new Vector3 (mArenaController.instance.LocalGoalZone.transform.position.x, 0.25f, mArenaController.instance.LocalGoalZone.transform.position.z);
+			Transform goal = (mControl.teamID == 0 ? mArenaController.instance.VisitGoalZone : mArenaController.instance.LocalGoalZone).transform;
+			enemyGoalie = mControl.teamID == 0 ? mArenaController.instance.playersVisit [3] : mArenaController.instance.playersLocal [3];
+			Vector3 goalPostion = new Vector3 (goal.position.x, 0.25f, goal.position.z);
 			if (mMathConstants.isLineClear (this.mControl, goalPostion, enemyGoalie.gameObject))
 			{
 				AI_Player_Shoot ();
