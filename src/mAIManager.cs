@@ -290,8 +290,8 @@ public class mAIManager : MonoBehaviour
             return first;
         }
 
-        // Check to see if the closest mPlayerControl has themselves as the second closest and if the second closest is not the target player for the first player.
-        if (player_Distance_Table[first][1] == player && player_Distance_Table[firstClosest][0] == firstClosest)
+        // Check to see if the closest mPlayerControl has themselves as the second closest and if the one closest to it does not have it as their closest, so it is not taken.
+        if (player_Distance_Table[first][1] == player && player_Distance_Table[firstClosest][0] != first)
         {
             return first;
         }
@@ -301,9 +301,9 @@ public class mAIManager : MonoBehaviour
         {
             return second;
         }
-        // For the same reason this condition always holds, so this branch reduces to whether this
-        // player is second in the second opponent's table.
-        if (player_Distance_Table[second][1] == player && player_Distance_Table[secondClosest][0] != secondClosest)
+        // Likewise for the second closest opponent: this player is its second closest and it is
+        // not taken by the one closest to it.
+        if (player_Distance_Table[second][1] == player && player_Distance_Table[secondClosest][0] != second)
         {
             return targetDistTable[1];
         }
