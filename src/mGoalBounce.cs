@@ -16,12 +16,12 @@ public class mGoalBounce : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// While playing, a goal-post hit that is not during a deflection cuts the ball's speed to 10
-	/// percent; only the ball's owner on the network passes true.
+	/// While playing, the ball hitting the goal post when not during a deflection has its speed cut
+	/// to 10 percent; only the ball's owner on the network passes true.
 	/// </summary>
 	void OnCollisionEnter(Collision coll)
 	{
-		if(mBallStateManager.instance.GetState() != mBallStateManager.Ball_State.Deflected && mArenaStateManager.instance.GetState() == mArenaStateManager.InGameState.PLAYING)
+		if(coll.transform.tag == "Ball" && mBallStateManager.instance.GetState() != mBallStateManager.Ball_State.Deflected && mArenaStateManager.instance.GetState() == mArenaStateManager.InGameState.PLAYING)
 		{
 			mArenaController.instance.Ball.SetVelocity(mArenaController.instance.Ball.GetVelocity() * 0.1f, mArenaController.instance.Ball.photonView.isMine);
 		}
