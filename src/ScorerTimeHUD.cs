@@ -25,7 +25,7 @@ public class ScorerTimeHUD : MonoBehaviour
 			timeMatch -= Time.deltaTime;
 		
 			// At zero the text is hidden and the state moves to PLAYING. From the next frame on,
-			// this branch no longer runs.
+			// this branch no longer runs, and the countdown is set back for the next kick-off.
 			if(timeMatch <= 0f)
 			{
 				timeMatch = 0f;
@@ -43,5 +43,7 @@ public class ScorerTimeHUD : MonoBehaviour
 			
 			GetComponent <Text>().text = str_Timer;
 		}
+		else
+			timeMatch = 3f;
 	}
 }

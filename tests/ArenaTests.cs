@@ -83,12 +83,16 @@ public class ArenaTests
         Run("call MatchUIController Menu_Button_Close", "seconds 1");
         Assert.Equal(1f, Time.timeScale);
 
-        // a visitors' goal: the ball is set at the restart spot after about 4 s and play resumes
+        // a visitors' goal: the ball is set at the restart spot after about 4 s, and play resumes
+        // after the 3 s countdown, run again for this kick-off
         int before = A.score_visiting;
         A.Score_Goal(0, true);
         Assert.Equal(before + 1, A.score_visiting);
         Assert.Equal(mArenaStateManager.InGameState.PRE_GOAL, MatchState);
         Run("seconds 4.2");
+        Assert.Equal(mArenaStateManager.InGameState.KICK_OFF, MatchState);
+        Assert.StartsWith("02", clock.text);
+        Run("seconds 3");
         Assert.Equal(mArenaStateManager.InGameState.PLAYING, MatchState);
         Assert.True(Vector3.Distance(A.ballPosVis.position, A.Ball.transform.position) < 1.5f);
 
