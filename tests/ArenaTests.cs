@@ -49,6 +49,7 @@ public class ArenaTests
         Assert.All(A.playersVisit.Take(3), p => Assert.False(p.gameObject.activeSelf));
         Assert.True(A.playersVisit[3].gameObject.activeSelf);
         Assert.True(ui.ui_Tips_Container.activeSelf);
+        Assert.Contains("Tips_Container/Close_Tips_Button [Button] interactable", Host.Show());
 
         Run("call MatchUIController ClickReadyButton", "seconds 1");
         Text clock = A.scorerTime.GetComponent<Text>();

@@ -179,6 +179,7 @@ public static class ArenaScene
         Kit.Text("Tip_Move", ui.ui_Tips_Container.transform, "Steer with the stick");
         Kit.Text("Tip_A", ui.ui_Tips_Container.transform, "A: pass to the team-mate you face, or switch player");
         Kit.Text("Tip_B", ui.ui_Tips_Container.transform, "B: hold to charge a shot, release to shoot; without the ball, sprint");
+        Kit.Text("Label", Kit.Button("Close_Tips_Button", ui.ui_Tips_Container.transform).transform, "CLOSE");
         ui.ui_Tips_Container.SetActive(false);
 
         var chat = canvas.gameObject.AddComponent<mOnlineChat>();
