@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -200,6 +201,85 @@ public class ArenaTests
         Assert.Same(A.playersVisit[1], ai.CalculateDefensivePlayerTarget(A.playersLocal[0]));
         Assert.Same(A.playersVisit[0], ai.CalculateDefensivePlayerTarget(A.playersLocal[1]));
         Assert.Same(A.playersVisit[2], ai.CalculateDefensivePlayerTarget(A.playersLocal[2]));
+
+        // an opponent that has this player second nearest is taken unless its own nearest has it
+        // nearest in turn
+        local = new[] { 8f, -7f, 1f };
+        visit = new[] { 5f, -1f, 0f };
+        for (int i = 0; i < 3; i++)
+        {
+            A.playersLocal[i].transform.position = new Vector3(local[i], 0, 0);
+            A.playersVisit[i].transform.position = new Vector3(visit[i], 0, 0);
+        }
+        Run("seconds 0.6");
+        for (int i = 0; i < 3; i++) Assert.Same(A.playersVisit[i], ai.CalculateDefensivePlayerTarget(A.playersLocal[i]));
+    }
+
+    /// <summary>Calls a private method of an object, as the frame loop would reach it.</summary>
+    static void Private(object target, string method, params object[] args)
+    {
+        target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
+    }
+
+    [Fact]
+    public void AiRulesAndAShotFromInsideTheGoalArea()
+    {
+        ToArena(2);
+        mPlayerControl[] L = A.playersLocal, V = A.playersVisit;
+        mAIManager ai = mAIManager.instance;
+
+        // a loose ball: the nearest goes for it, the middle one to the spot on its side, the farthest across
+        A.Ball.transform.position = new Vector3(0, 0.2f, 0);
+        for (int i = 0; i < 3; i++) L[i].transform.position = new Vector3(new[] { 1f, 3f, 6f }[i], 0, 0);
+        Assert.Equal(A.Ball.transform.position, ai.GetBallFreePosition(L[0]));
+        Assert.Equal(new Vector3(12, 0, 8), ai.GetBallFreePosition(L[1]));
+        Assert.Equal(new Vector3(-12, 0, -8), ai.GetBallFreePosition(L[2]));
+
+        // a 5 degree turn of the marked player reads as 5 degrees
+        Assert.InRange(mMathConstants.GetAngleBetweenTwoVectors(Quaternion.Euler(0, 5, 0) * Vector3.forward, Vector3.forward), 4.9f, 5.1f);
+
+        // an opponent beyond the target does not block the lane
+        L[0].transform.position = new Vector3(0, 0, 6);
+        V[0].transform.position = new Vector3(-9, 0, 6);
+        Assert.True(mMathConstants.isLineClear(L[0], new Vector3(-6, 0.25f, 6), null));
+
+        // a target inside another player's avoidance circle is reached by its rim on the target's side
+        L[2].transform.position = new Vector3(6, 0, 4);
+        V[2].transform.position = new Vector3(7.8f, 0, 4);
+        Private(V[2].stateManager.ai, "HandleMovement", new Vector3(6.5f, 0, 4.75f));
+        Assert.True(V[2].rBody.velocity.z > 0, V[2].rBody.velocity.ToString());
+
+        // a player checked toward the visitors' net does not land within 4 units of it
+        V[1].transform.position = new Vector3(-12, 0, 1);
+        L[1].transform.position = new Vector3(-9, 0, 1);
+        L[1].eventManager.TacklePlayer(V[1]);
+        Run("seconds 2");
+        Assert.True(Vector2.Distance(new Vector2(-15, 0), new Vector2(V[1].transform.position.x, V[1].transform.position.z)) > 3.9f, V[1].transform.position.ToString());
+
+        // team 0 shoots when its lane to the visitors' goal is clear, though one stands toward its own
+        KickOff();
+        L[0].transform.position = new Vector3(-8, 0, 0);
+        V[0].transform.position = new Vector3(0, 0, 0);
+        A.Ball.ChangeOwner(L[0], true);
+        Kit.Set(L[0].stateManager.ai, "offensiveDecisionTimer", 1f);
+        Private(L[0].stateManager.ai, "AI_Try_Shoot");
+        Assert.Equal(mPlayerStateManager.Player_State.SHOOTING, L[0].stateManager.GetState());
+        Run("seconds 1.5");
+
+        // only the ball hitting the net is slowed, not a player running into it
+        mBallStateManager.instance.SetState(mBallStateManager.Ball_State.Free, false);
+        A.Ball.transform.position = new Vector3(0, 3, 0);
+        A.Ball.SetVelocity(new Vector3(0, 0, 6), false);
+        L[1].transform.position = new Vector3(-15.75f, 0, 0);
+        Run("frames 1");
+        Assert.True(A.Ball.GetVelocity().z > 5, A.Ball.GetVelocity().ToString());
+
+        // a carrier standing in the goal area shoots: the shot is judged, not steered there forever
+        L[2].transform.position = new Vector3(-14.8f, 0, 0);
+        L[2].transform.eulerAngles = new Vector3(0, 270, 0);
+        A.Ball.ChangeOwner(L[2], true);
+        Run("frames 2", "call mArenaInput PressB", "frames 5", "call mArenaInput ReleaseB", "seconds 1");
+        Assert.NotEqual(mBallStateManager.Ball_State.Shot, mBallStateManager.instance.GetState());
     }
 
     [Fact]
