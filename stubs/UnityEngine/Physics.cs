@@ -176,11 +176,6 @@ namespace UnityEngine
             return velocities.TryGetValue(rb, out Vector3 v) ? v : rb.velocity;
         }
 
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction)
-        {
-            return RaycastAll(origin, direction, float.PositiveInfinity, ~0);
-        }
-
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance)
         {
             return RaycastAll(origin, direction, maxDistance, ~0);
