@@ -127,13 +127,13 @@ public class mAIManager : MonoBehaviour
         float teammateFirstDist = Vector3.Distance(mArenaController.instance.Ball.transform.position, teammates[0].transform.position);
         float teammateSecondDist = Vector3.Distance(mArenaController.instance.Ball.transform.position, teammates[1].transform.position);
 
-        // If we're the shortest
-        if (playerDistance < teammateFirstDist)
+        // If we're not the farthest
+        if (playerDistance < teammateFirstDist || playerDistance < teammateSecondDist)
         {
             // The player closest to the ball goes for the ball. The middle one moves to a side
             // spot on the ball's half, same z side. The farthest goes to the spot on the opposite
             // z side.
-            if (playerDistance < teammateSecondDist)
+            if (playerDistance < teammateFirstDist && playerDistance < teammateSecondDist)
             {
                 target = mArenaController.instance.Ball.transform.position;
             }
@@ -290,8 +290,8 @@ public class mAIManager : MonoBehaviour
             return first;
         }
 
-        // Check to see if the closest mPlayerControl has themselves as the second closest and if the second closest is not the target player for the first player.
-        if (player_Distance_Table[first][1] == player && player_Distance_Table[firstClosest][0] == firstClosest)
+        // Check to see if the closest mPlayerControl has themselves as the second closest and if the one closest to it does not have it as their closest, so it is not taken.
+        if (player_Distance_Table[first][1] == player && player_Distance_Table[firstClosest][0] != first)
         {
             return first;
         }
@@ -301,9 +301,9 @@ public class mAIManager : MonoBehaviour
         {
             return second;
         }
-        // For the same reason this condition always holds, so this branch reduces to whether this
-        // player is second in the second opponent's table.
-        if (player_Distance_Table[second][1] == player && player_Distance_Table[secondClosest][0] != secondClosest)
+        // Likewise for the second closest opponent: this player is its second closest and it is
+        // not taken by the one closest to it.
+        if (player_Distance_Table[second][1] == player && player_Distance_Table[secondClosest][0] != second)
         {
             return targetDistTable[1];
         }

@@ -176,9 +176,9 @@ namespace UnityEngine
             return velocities.TryGetValue(rb, out Vector3 v) ? v : rb.velocity;
         }
 
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction)
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance)
         {
-            return RaycastAll(origin, direction, float.PositiveInfinity, ~0);
+            return RaycastAll(origin, direction, maxDistance, ~0);
         }
 
         /// <summary>Every enabled collider whose world bounds the ray passes through, nearest first.</summary>
