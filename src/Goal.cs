@@ -31,13 +31,15 @@ public class Goal : MonoBehaviour {
 
   /// <summary>
   /// While the ball sits free in the area the keeper keeps rolling to deflect it on every physics
-  /// step; a shot released inside the area is judged as if it had just entered.
+  /// step; a shot released inside the area is judged once, as if it had just entered (not again
+  /// while the keeper is beaten and the goal is on its way from the other client).
   /// </summary>
   void OnTriggerStay(Collider other) {
     if(mArenaStateManager.instance.GetState() != mArenaStateManager.InGameState.PLAYING)
       return;
 
-    if (other.transform.tag == "Ball" && mBallStateManager.instance.GetState() == mBallStateManager.Ball_State.Shot)
+    if (other.transform.tag == "Ball" && mBallStateManager.instance.GetState() == mBallStateManager.Ball_State.Shot
+        && (teamID == 0 ? mArenaController.instance.playersLocal[3] : mArenaController.instance.playersVisit[3]).stateManager.GetState() != mPlayerStateManager.Player_State.MISS_BLOCK)
       OnTriggerEnter(other);
     if (other.transform.tag == "Ball" && mBallStateManager.instance.GetState() == mBallStateManager.Ball_State.Free) {
       mPlayerControl goalkeeper;
