@@ -390,7 +390,7 @@ public class mOnlineControl : MonoBehaviour
 
 		ConnectingToServer = false;
 		if (PhotonNetwork.room != null) PhotonNetwork.LeaveRoom();
-		if (PhotonNetwork.connected) PhotonNetwork.Disconnect();
+		if (PhotonNetwork.connected || PhotonNetwork.connecting) PhotonNetwork.Disconnect();
 
 	}
 

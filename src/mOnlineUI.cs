@@ -81,12 +81,13 @@ public class mOnlineUI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Also called from Awake, so the panels start hidden and any open connection is dropped.
+	/// Also called from Awake, so the panels start hidden and any open connection, or search still
+	/// connecting, is dropped.
 	/// </summary>
 	public void Close(){
 		Main_Panel.SetActive(false);
 		friends_Panel.SetActive(false);
-		if(PhotonNetwork.connected){
+		if(PhotonNetwork.connected || mOnlineControl.instance.networkState != mOnlineControl.update_State.not_Connecting){
 			mOnlineControl.instance.Disconnect();
 		}
 	}

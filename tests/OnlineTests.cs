@@ -115,6 +115,19 @@ public class OnlineTests
         Assert.False(ui.Main_Panel.activeSelf);
         Assert.False(PhotonNetwork.connected);
 
+        // Back while the search is still starting or connecting ends it as well
+        foreach (int frames in new[] { 0, 1 })
+        {
+            MenuHost.Call("mMainMenuController ClickOnline");
+            MenuHost.Call("mOnlineUI OnClickRankedFindMatch");
+            Host.Frames(frames);
+            MenuHost.Call("mOnlineUI OnClickExit");
+            PhotonRemote.ClearLog();
+            Host.Seconds(10);
+            Assert.Equal(mOnlineControl.update_State.not_Connecting, mOnlineControl.instance.networkState);
+            Assert.Empty(PhotonRemote.Log);
+        }
+
         // each retry leaves its room and searches one level wider: FAR is joined on the third attempt
         MenuHost.Call("mMainMenuController ClickOnline");
         MenuHost.Call("mOnlineUI OnClickRankedFindMatch");

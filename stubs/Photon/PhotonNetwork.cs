@@ -11,6 +11,7 @@ public static class PhotonNetwork
 
     // ---- state ----
     public static bool connected { get { return S.Connected; } }
+    public static bool connecting { get { return S.state == PhotonSim.ClientState.Connecting; } }
     public static bool inRoom { get { return S.state == PhotonSim.ClientState.InRoom; } }
     public static Room room { get { return inRoom ? S.room : null; } }
     public static PhotonPlayer player { get { return S.local; } }
