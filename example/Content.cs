@@ -125,7 +125,7 @@ public static class Content
         var body = go.AddComponent<Rigidbody>();
         var sphere = go.AddComponent<SphereCollider>();
         sphere.radius = 0.15f;
-        go.AddComponent<AudioSource>();
+        go.AddComponent<AudioSource>().clip = Kit.Clip("Ball_Bounce");
         var view = go.AddComponent<PhotonView>();
         var network = go.AddComponent<NetworkPhysic>();
         var ball = go.AddComponent<Ball>();
