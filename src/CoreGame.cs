@@ -76,7 +76,7 @@ public class CoreGame : Photon.MonoBehaviour {
     // processed.
     PhotonNetwork.isMessageQueueRunning = true;
     // An online match without a Photon connection goes straight back to the main menu.
-    if (!PhotonNetwork.connected && kindCompetition == eKindCompetition.ONLINE) {
+    if (!PhotonNetwork.connected && (kindCompetition == eKindCompetition.ONLINE || PlayerPrefs.GetString("KindCompetition") == "Online")) {
       Application.LoadLevel("MainMenu");
     }
 
@@ -148,8 +148,9 @@ public class CoreGame : Photon.MonoBehaviour {
       kindCompetition = eKindCompetition.ONLINE;
 
       // Online play replaces the scene's offline ball and players with networked copies, so these
-      // are removed first.
-      Destroy(Ball.gameObject);
+      // are removed first, at once, so the other client's lookup of the networked ball below
+      // cannot find the offline one.
+      DestroyImmediate(Ball.gameObject);
       foreach(GameObject go in players) {
         // DestroyImmediate removes the objects at once, before the networked replacements are
         // spawned below.

@@ -118,9 +118,9 @@ public class mCharacterEventManager : MonoBehaviour {
             sprintTime += Time.deltaTime;
             player.m_Data.m_Stats.DrainStamina();
             // When stamina runs out, every held action is cleared, including a shot being charged,
-            // and this is sent to the others.
+            // and the owner sends this to the others.
             if (player.m_Data.m_Stats.GetCurrentStamina() <= 0) {
-                ClearAllVariables(true);
+                ClearAllVariables(player.photonView.isMine);
             }
         }
         else {
@@ -167,6 +167,11 @@ public class mCharacterEventManager : MonoBehaviour {
             if (Online_Shoot) {
                 if (player.stateManager.GetState() == mPlayerStateManager.Player_State.HIT || player.stateManager.GetState() == mPlayerStateManager.Player_State.LAYING_ON_GROUND) {
                     Online_Shoot = false;
+                    return;
+                }
+                // Tackle_Duration matches the wind-up in WaitAndShoot, counted from the owner's
+                // network timestamp.
+                if ((PhotonNetwork.time - online_Shoot_Time) <= Tackle_Duration) {
                     return;
                 }
                 player.SetBarPosition(0f);
@@ -364,8 +369,9 @@ public class mCharacterEventManager : MonoBehaviour {
         player.SetBarPosition(0);
         player.SetPickUpTimer();
         mArenaController.instance.Ball.ChangeOwner(null, false);
-        Vector3 directionOfPass = (pass_Target.transform.position - mArenaController.instance.Ball.transform.position).normalized;
-        float _Dist = (pass_Target.transform.position - mArenaController.instance.Ball.transform.position).magnitude;
+        // Measured from the release point, as the remote replay does.
+        Vector3 directionOfPass = (pass_Target.transform.position - ball_Release_Point).normalized;
+        float _Dist = (pass_Target.transform.position - ball_Release_Point).magnitude;
         float launch_Speed = _Dist * 1.44f;
         mArenaController.instance.Ball.SetVelocity(new Vector3(0, launch_Speed / (8f), 0), false);
         mArenaController.instance.Ball.passingDest = pass_Target.transform;
@@ -423,7 +429,7 @@ public class mCharacterEventManager : MonoBehaviour {
         end_Position = new Vector3(end_Position.x, 0.2f, end_Position.z);
         float tackle_Duration = _scale / 250;
         float Ball_Drop_Duration = 0.5f;
-        Vector3 ball_Drop_Velocity = end_Position.normalized * 5;
+        Vector3 ball_Drop_Velocity = collision_Force.normalized * 5;
         Vector3 ball_End_Point = tackleTarget.transform.position + ball_Drop_Velocity;
         // Turns the target's trigger off as soon as the tackle starts, before the 0.1 s wait.
         tackleTarget.playerTrigger.enabled = false;

@@ -169,9 +169,10 @@ public class mDataManager{
 
         if(File.Exists(playerDataPath))
         {
-            StreamReader _Stream_Reader = new StreamReader(playerDataPath);
-            Player_Data.LoadXml(_Stream_Reader.ReadToEnd());
-            _Stream_Reader.Close();
+            using (StreamReader _Stream_Reader = new StreamReader(playerDataPath))
+            {
+                Player_Data.LoadXml(_Stream_Reader.ReadToEnd());
+            }
             XmlNodeList _Team_Nodes = Player_Data.ChildNodes[1].SelectSingleNode("Player_Teams").ChildNodes;
             // Each team node overwrites the last, so only the final team ends up as active team,
             // and a copy read from the same node as opposing team.

@@ -192,6 +192,9 @@ public class mLockerRoomStatsPanel : MonoBehaviour
         {
             mCameraTransition();
         }
+        // Cleared once run, so steps queued while this fades back in are kept for their own tween,
+        // which also keeps the fade shown.
+        mCameraTransition = null;
         t = 0f;
         while (t < 1f)
         {
@@ -200,8 +203,10 @@ public class mLockerRoomStatsPanel : MonoBehaviour
             yield return null;
             t += Time.deltaTime / transitionTime;
         }
-        mCameraTransition = null;
-        mMainMenuController.instance.mTransitionFade.gameObject.SetActive(false);
+        if (mCameraTransition == null)
+        {
+            mMainMenuController.instance.mTransitionFade.gameObject.SetActive(false);
+        }
     }
     IEnumerator TweentMenus()
     {
@@ -219,6 +224,9 @@ public class mLockerRoomStatsPanel : MonoBehaviour
         {
             mCameraTransition();
         }
+        // Cleared once run, so steps queued while this fades back in are kept for their own tween,
+        // which also keeps the fade shown.
+        mCameraTransition = null;
         t = 0f;
         while (t < 1f)
         {
@@ -227,7 +235,9 @@ public class mLockerRoomStatsPanel : MonoBehaviour
             yield return null;
             t += Time.deltaTime / transitionTime;
         }
-        mCameraTransition = null;
-        mMainMenuController.instance.mTransitionFade.gameObject.SetActive(false);
+        if (mCameraTransition == null)
+        {
+            mMainMenuController.instance.mTransitionFade.gameObject.SetActive(false);
+        }
     }
 }

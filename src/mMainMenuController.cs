@@ -49,9 +49,9 @@ public class mMainMenuController : MonoBehaviour {
     // Use this for initialization
     void Start () {
         OpenMainMenu();
-        // Picks a starting value of 1 to NumberOfRandomizedStates for the idle variations; Update
-        // wraps it to 0 once it reaches NumberOfRandomizedStates.
-        random_State_Index = UnityEngine.Random.Range(1, NumberOfRandomizedStates + 1);
+        // Picks a starting value of 0 to NumberOfRandomizedStates - 1 for the idle variations;
+        // Update wraps it to 0 once it reaches NumberOfRandomizedStates.
+        random_State_Index = UnityEngine.Random.Range(0, NumberOfRandomizedStates);
 
         // With no stored name, hide the menu until an account name is entered.
         if(mConstants.GetPlayerName() == string.Empty)

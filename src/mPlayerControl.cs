@@ -190,6 +190,8 @@ public class mPlayerControl : Photon.MonoBehaviour {
 	}
 
 	public void MoveCharacter(Vector3 _Target){
+		// callers pass a world point; the direction to it is what steers
+		_Target -= transform.position;
 		// normalize the relay vector (max length of 1)
 		float m = _Target.magnitude;
 		_Target = _Target.normalized;

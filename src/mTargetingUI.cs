@@ -214,11 +214,11 @@ public class mTargetingUI : MonoBehaviour
 			arrow.gameObject.SetActive(true);
 		}
 
-		// Points behind the camera come back with a negative z and mirrored x and y; flipping them
-		// makes the arrow point the right way.
+		// Points behind the camera come back with a negative z and x and y mirrored about the
+		// screen centre; mirroring them back makes the arrow point the right way.
 		if (base_Position.z < 0)
 		{
-			base_Position *= -1;
+			base_Position = screenCenter - (base_Position - screenCenter);
 		}
 
 		Vector3 newPosition = base_Position - screenCenter;

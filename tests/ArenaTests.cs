@@ -109,6 +109,12 @@ public class ArenaTests
         Run("call MatchUIController ClickRematch", "frames 2");
         Assert.Equal(0, A.score_visiting);
         Assert.Equal(mArenaStateManager.InGameState.WAITING_ON_PLAYERS, MatchState);
+
+        // a teammate behind the camera, on its right, gets its edge arrow on the right
+        Camera.main.transform.position = new Vector3(-2, 12, 0);
+        A.playersLocal[0].transform.position = new Vector3(17, 0, 6);
+        Private(mTargetingUI.instance, "UpdatePlayerArrows");
+        Assert.True(mTargetingUI.instance.Arrow_P1.transform.localPosition.x > 0);
     }
 
     [Fact]
@@ -141,14 +147,19 @@ public class ArenaTests
         ToArena(2);
         KickOff();
         mPlayerControl me = A.playersLocal[2], carrier = A.playersVisit[2];
+        me.transform.position = new Vector3(4, 0, 6);
         A.Ball.ChangeOwner(carrier, true);
         carrier.transform.position = me.transform.position + new Vector3(-4f, 0, 0);
         carrier.transform.eulerAngles = new Vector3(0, 270, 0);
         Run("call mArenaInput PressB", "key w 30");
         Assert.Equal(mPlayerStateManager.Player_State.HIT, carrier.stateManager.GetState());
+        // W steers straight along -x, not toward the player's own spot off the centre
+        Assert.Equal(6f, me.transform.position.z, 1);
         Run("frames 20");
         Assert.True(carrier.transform.position.y > 0.5f);
         Assert.Equal(mBallStateManager.Ball_State.Tackle_Drop, mBallStateManager.instance.GetState());
+        // the ball drops along the line of the check
+        Assert.InRange(A.Ball.transform.position.z, 5.25f, 6.75f);
         Run("seconds 2.2");
         Assert.Contains(carrier.stateManager.GetState(), new[] { mPlayerStateManager.Player_State.RESTING, mPlayerStateManager.Player_State.CONTROLLING });
     }

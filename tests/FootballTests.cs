@@ -78,6 +78,13 @@ public class FootballTests
             Assert.Equal(types[i], core.playersVisit[i].type);
         }
         Assert.Equal("Spain", GameObject.Find("Visit_Shield").GetComponent<SpriteRenderer>().sprite.name);
+
+        // a stored online match with no connection goes back to the menu
+        Host.Start(NewDir(), 1);
+        PlayerPrefs.SetString("KindCompetition", "Online");
+        Engine.LoadSceneNow(2);
+        Host.Frames(1);
+        Assert.Equal("MainMenu", Application.loadedLevelName);
     }
 
     [Fact]

@@ -43,6 +43,13 @@ public class MenuTests
         Host.Seconds(0.5f);
         Assert.Equal("Drew", stats.name_Text.text);
         Assert.Equal("70", stats.reactions_Text_Value.text);
+        // a slot chosen while the last switch still fades back in is loaded behind its own fade
+        MenuHost.Call("mLockerRoomCharacterSlot#1 CharacterClicked");
+        Host.Frames(16);
+        MenuHost.Call("mLockerRoomCharacterSlot#0 CharacterClicked");
+        Host.Seconds(0.6f);
+        Assert.Equal("Alex", stats.name_Text.text);
+        Assert.False(mMainMenuController.instance.mTransitionFade.gameObject.activeSelf);
 
         MenuHost.Call("mLockerRoomUI CloseButtonClicked");
         Host.Seconds(0.5f);

@@ -199,6 +199,21 @@ public class OnlineTests
         Host.Seconds(3.5f);
         Assert.Equal(mArenaStateManager.InGameState.PLAYING, mArenaStateManager.instance.GetState());
 
+        // the remote's shot is replayed once its 0.1 s wind-up has passed since its stamp
+        Vector3 kickOff = a.Ball.transform.position;
+        mPlayerControl shooter = a.playersLocal[0];
+        PhotonRemote.Rpc(BallView, "ChangeBallOwnerNetwork", 0, kickOff, Quaternion.identity, Vector3.zero, PhotonNetwork.time);
+        Host.Frames(2);
+        PhotonRemote.Rpc(shooter.photonView.viewID, "NETWORK_Shoot", PhotonNetwork.time, new Vector3(0, 1, 9), shooter.transform.position + Vector3.up, 0.5f);
+        Host.Frames(2);
+        Assert.Same(shooter.gameObject, a.Ball.owner);
+        Host.Frames(6);
+        Assert.Equal(mBallStateManager.Ball_State.Shot, mBallStateManager.instance.GetState());
+        a.Ball.ChangeOwner(null, false);
+        a.Ball.SetVelocity(Vector3.zero, false);
+        a.Ball.transform.position = kickOff;
+        mBallStateManager.instance.SetState(mBallStateManager.Ball_State.Free, false);
+
         // this client takes the ball and shoots past the remote's goalie; the remote's goal counts too
         foreach (string l in new[] { "stick 1 0 30", "key w 40", "call mArenaInput PressB", "frames 40", "call mArenaInput ReleaseB", "seconds 1" }) Host.Run(l);
         Assert.Equal(1, a.score_visiting);
