@@ -11,15 +11,13 @@ public class AskVisitShield : MonoBehaviour
 		{
 			shieldPlayedEnabled = "Brazil";
 		}
+		// The sprite whose asset name equals the stored "Visit" value, or "Brazil" when none is
+		// stored, replaces the renderer's sprite. If no sprite matches, the sprite stays as it was.
+		foreach(Sprite s in shields)
 		{
-			// The sprite whose asset name equals the stored "Visit" value, or "Brazil" when none is
-			// stored, replaces the renderer's sprite. If no sprite matches, the sprite stays as it was.
-			foreach(Sprite s in shields)
+			if(s.name == shieldPlayedEnabled)
 			{
-				if(s.name == shieldPlayedEnabled)
-				{
-					GetComponent<SpriteRenderer>().sprite = s;
-				}
+				GetComponent<SpriteRenderer>().sprite = s;
 			}
 		}
 	}

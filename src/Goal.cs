@@ -38,17 +38,17 @@ public class Goal : MonoBehaviour {
     if(mArenaStateManager.instance.GetState() != mArenaStateManager.InGameState.PLAYING)
       return;
 
+    mPlayerControl goalkeeper;
+    // Index 3 of each team's array is taken to be the keeper.
+    if (teamID == 0)
+      goalkeeper = mArenaController.instance.playersLocal[3];
+    else
+      goalkeeper = mArenaController.instance.playersVisit[3];
+
     if (other.transform.tag == "Ball" && mBallStateManager.instance.GetState() == mBallStateManager.Ball_State.Shot
-        && (teamID == 0 ? mArenaController.instance.playersLocal[3] : mArenaController.instance.playersVisit[3]).stateManager.GetState() != mPlayerStateManager.Player_State.MISS_BLOCK)
+        && goalkeeper.stateManager.GetState() != mPlayerStateManager.Player_State.MISS_BLOCK)
       OnTriggerEnter(other);
     if (other.transform.tag == "Ball" && mBallStateManager.instance.GetState() == mBallStateManager.Ball_State.Free) {
-      mPlayerControl goalkeeper;
-      // Index 3 of each team's array is taken to be the keeper.
-      if (teamID == 0)
-        goalkeeper = mArenaController.instance.playersLocal[3];
-      else
-        goalkeeper = mArenaController.instance.playersVisit[3];
-
       float blockValue = goalkeeper.eventManager.GetBlockRNG();
 
       goalkeeper.DeflectBall(blockValue);
