@@ -1,4 +1,4 @@
-// J8 offline match and the end of J7, through the host's Arena scene, then the rules the match rests on.
+// The offline match and the end of a campaign challenge, through the host's Arena scene, then the rules the match rests on.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// J12 the soccer-style Football_Match scene through the host: the buttons into and out of it,
+// The soccer-style Football_Match scene through the host: the buttons into and out of it,
 // CoreGame dressing both teams from the Teams files, the goal → kick-off cycle, the team select and
 // the main menu's dressing.
 using System;

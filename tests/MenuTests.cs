@@ -1,4 +1,4 @@
-// J3-J7 (menu side) and J11 through the host's MainMenu scene, then the rules those screens rest on.
+// The locker room, equipment, roster, shop, campaign (menu side) and settings through the host's MainMenu scene, then the rules those screens rest on.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// J9 matchmaking and J10 online match through the host's scenes and the simulated remote client,
+// Matchmaking and the online match through the host's scenes and the simulated remote client,
 // then the rules they rest on.
 using System.Linq;
 using System.Reflection;

@@ -1,4 +1,4 @@
-// J1 start and J2 save, through the host's MainMenu scene.
+// Start and save, through the host's MainMenu scene.
 using System;
 using System.IO;
 using System.Linq;
