@@ -135,10 +135,10 @@ public class mMathConstants
 	/// Ties go to player1.
 	/// </summary>
 	public static bool ResolvesTackleConflict(mPlayerControl player1, mPlayerControl player2){
-		float tothisvalue = GetTackleStrength(player1);
-		float tothisvalue2 = GetTackleStrength(player2);
+		float strength1 = GetTackleStrength(player1);
+		float strength2 = GetTackleStrength(player2);
 
-		if(tothisvalue >= tothisvalue2){
+		if(strength1 >= strength2){
 			return true;
 		}
 		return false;
