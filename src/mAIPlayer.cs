@@ -660,7 +660,7 @@ public class mAIPlayer : mAIInterface
 			SphereCollider currentObstacle = mArenaController.instance.avoidanceObjects[i];
 
 			// check to see if player is colliding with object surface
-			bool collision = lineIntersectsCircle(ahead, currentObstacle.gameObject.transform.position, currentObstacle.radius + 0.5f);
+			bool collision = lineIntersectsCircle(ahead, currentObstacle.gameObject.transform.position, currentObstacle.radius + AVOIDANCE_RADIUS);
 
 			// if is a current collision and is closer than the mostThreatening obstacle thus far, reassign temp var
 			if ((collision) && (mostThreatening == null ||
