@@ -229,7 +229,7 @@ public class mPlayerControl : Photon.MonoBehaviour {
 		Vector3 newTransform = ((transform.position + _Target) - transform.position).normalized;
 		float targetAngle = Mathf.Atan2(newTransform.x, newTransform.z);
 		float currentAngle = Mathf.Atan2(transform.forward.x , transform.forward.z);
-		float ToAngle = Mathf.DeltaAngle(targetAngle * 57.29578f , currentAngle * 57.29578f);
+		float ToAngle = Mathf.DeltaAngle(targetAngle * Mathf.Rad2Deg , currentAngle * Mathf.Rad2Deg);
 		transform.Rotate( 0 , -ToAngle * mConstants.BASE_TURN_SPEED *  Time.deltaTime , 0 );
 
 		if(_type == Player_Type.STANDARD){
