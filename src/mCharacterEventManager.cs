@@ -109,7 +109,7 @@ public class mCharacterEventManager : MonoBehaviour {
                     // Charge stops growing once it reaches 3, so charge / 3 is the shot strength
                     // as a fraction. Only the local owner, or any player offline, accumulates it;
                     // remote copies get the result through the shot RPC.
-                    charge += (float)((mConstants.BASE_CHARGE_TIME / player.m_Data.m_Stats.GetTotalChargeSpeed()) * Time.deltaTime);
+                    charge += (mConstants.BASE_CHARGE_TIME / player.m_Data.m_Stats.GetTotalChargeSpeed()) * Time.deltaTime;
                     player.m_Data.SetChargePercent(charge / 3f);
                 }
             }
