@@ -409,7 +409,7 @@ public class mCharacterEventManager : MonoBehaviour {
     }
 
     IEnumerator WaitAndTackle(mPlayerControl tackleTarget) {
-        float time = 0.1f;
+        float time = Tackle_Duration;
         player.transform.LookAt(tackleTarget.transform.position);
         Vector3 collision_Force = Vector3.zero;
         if (mArenaStateManager.instance.isOnline) {
