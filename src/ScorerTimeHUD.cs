@@ -35,9 +35,9 @@ public class ScorerTimeHUD : MonoBehaviour
 
 			// Counts hundredths of a second. For example, 2.347 s gives 234, split into 2 and 34
 			// and shown as "02:34".
-			int minutes = (int)(timeMatch * 100);
-			seconds = (minutes % 6000) / 100; 
-			miliseconds = minutes % 100; 
+			int hundredths = (int)(timeMatch * 100);
+			seconds = (hundredths % 6000) / 100; 
+			miliseconds = hundredths % 100; 
 
 			string str_Timer = string.Format("{0:00}:{1:00}", seconds, miliseconds);
 			
