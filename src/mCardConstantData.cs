@@ -36,7 +36,6 @@ public class mCardConstantData : MonoBehaviour { // attach to card prefab
 	/// disabled pack is left out.
 	/// </summary>
 	public mContentBoosterPack[] GetBoosterContent(){
-		mContentBoosterPack[] z = booster_Root.GetComponentsInChildren<mContentBoosterPack>();
-		return z;
+		return booster_Root.GetComponentsInChildren<mContentBoosterPack>();
 	}
 }

@@ -39,19 +39,16 @@ public class mItemConstantData : MonoBehaviour
     /// </summary>
     public mContentItem[] GenereateSticks()
     {
-        mContentItem[] z = Sticks_Root.GetComponentsInChildren<mContentItem>();
-        return z;
+        return Sticks_Root.GetComponentsInChildren<mContentItem>();
     }
 
     public mContentItem[] GenerateJerseys()
     {
-        mContentItem[] z = Jerseys_Root.GetComponentsInChildren<mContentItem>();
-        return z;
+        return Jerseys_Root.GetComponentsInChildren<mContentItem>();
     }
 
     public mContentItem[] GenerateShoes()
     {
-        mContentItem[] z = Shoes_Root.GetComponentsInChildren<mContentItem>();
-        return z;
+        return Shoes_Root.GetComponentsInChildren<mContentItem>();
     }
 }
