@@ -113,14 +113,14 @@ public class mPlayerData{
 	public XmlNode SeralizeXMLNode(XmlDocument doc){
 		XmlNode xPData = doc.CreateNode(XmlNodeType.Element, "player", null);
 
-		XmlAttribute xMtype = doc.CreateAttribute("name");
-		XmlAttribute xPWrap = doc.CreateAttribute("modelID");
+		XmlAttribute xName = doc.CreateAttribute("name");
+		XmlAttribute xModelID = doc.CreateAttribute("modelID");
 		
-		xMtype.Value = GetName();
-		xPWrap.Value = GetPlayerID();
+		xName.Value = GetName();
+		xModelID.Value = GetPlayerID();
 		
-		xPData.Attributes.Append(xMtype);
-		xPData.Attributes.Append(xPWrap);
+		xPData.Attributes.Append(xName);
+		xPData.Attributes.Append(xModelID);
 		return xPData;
 	}
 
