@@ -178,8 +178,7 @@ public class mDataManager{
             // and a copy read from the same node as opposing team.
             foreach (XmlNode _Node in _Team_Nodes)
             {
-                mTeamData currentTeamHolder = new mTeamData(_Node);
-                activeTeam = currentTeamHolder;
+                activeTeam = new mTeamData(_Node);
                 opposingTeam = new mTeamData(_Node);
             }
         } else
@@ -189,8 +188,7 @@ public class mDataManager{
             XmlNodeList _Team_Nodes = Player_Data.ChildNodes[1].SelectSingleNode("Player_Teams").ChildNodes;
             foreach (XmlNode _Node in _Team_Nodes)
             {
-                mTeamData currentTeamHolder = new mTeamData(_Node);
-                activeTeam = currentTeamHolder;
+                activeTeam = new mTeamData(_Node);
                 opposingTeam = new mTeamData(_Node);
             }
         }
