@@ -261,15 +261,15 @@ public class mDataManager{
         _Document.AppendChild(master_Node);
         
         // Player Teams Node
-        XmlElement packs_Node = _Document.CreateElement(string.Empty, "Player_Teams", string.Empty);
-        packs_Node.AppendChild(GetActiveTeam().GenerateTeamXMLNode(_Document));
+        XmlElement teams_Node = _Document.CreateElement(string.Empty, "Player_Teams", string.Empty);
+        teams_Node.AppendChild(GetActiveTeam().GenerateTeamXMLNode(_Document));
         
-        master_Node.AppendChild(packs_Node);
+        master_Node.AppendChild(teams_Node);
         
         // Team Data Node
-        XmlElement position_And_Rotation_Node_Data = _Document.CreateElement(string.Empty, "Player_TeamData", string.Empty);
+        XmlElement team_Data_Node = _Document.CreateElement(string.Empty, "Player_TeamData", string.Empty);
 
-        master_Node.AppendChild(position_And_Rotation_Node_Data);
+        master_Node.AppendChild(team_Data_Node);
 
         _Document.Save(playerDataPath);
     }
