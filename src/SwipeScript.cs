@@ -89,8 +89,7 @@ public class SwipeScript : MonoBehaviour
 
                     case TouchPhase.Ended:
                         float gestureTime = Time.time - fingerStartTime;
-                        Vector2 currentPos = (touch.position - fingerStartPos);
-                        float gestureDist = currentPos.magnitude;
+                        float gestureDist = (touch.position - fingerStartPos).magnitude;
 
                         // A swipe must be shorter than 2.5 s and longer than 35 pixels. For
                         // example, a 40-pixel flick in 0.3 s counts, but a 30-pixel one does not.
