@@ -119,9 +119,7 @@ public class mCampeignUI : MonoBehaviour
                 break;
             }
         }
-        string nString = unlockCount.ToString() + "/" + mCampeignData.instance.Levels[levelIndex].Challenges.Length;
-
-        return nString;
+        return unlockCount.ToString() + "/" + mCampeignData.instance.Levels[levelIndex].Challenges.Length;
     }
 
     public void RefreshCampeignMainMenu()
