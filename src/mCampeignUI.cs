@@ -311,16 +311,16 @@ public class mCampeignUI : MonoBehaviour
     /// The parameter is a 1-based challenge slot, not a level. A locked challenge only plays the
     /// locked sound and leaves the current selection unchanged.
     /// </summary>
-    public void ClickChallenge(int levelIndex)
+    public void ClickChallenge(int challengeIndex)
     {
-        if (active_Level_Data.Challenges[levelIndex - 1].mRequiredID != string.Empty &&
-            mConstants.isIDUnlocked(active_Level_Data.Challenges[levelIndex - 1].mRequiredID) == false)
+        if (active_Level_Data.Challenges[challengeIndex - 1].mRequiredID != string.Empty &&
+            mConstants.isIDUnlocked(active_Level_Data.Challenges[challengeIndex - 1].mRequiredID) == false)
         {
             mGameManager.instance.PlayAudioFile(lockedAudio);
             return;
         }
 
-        selectedIndex = levelIndex;
+        selectedIndex = challengeIndex;
 
         active_Challenge_Data = active_Level_Data.Challenges[selectedIndex - 1];
 
