@@ -406,8 +406,7 @@ public class CoreGame : Photon.MonoBehaviour {
       i++;
     }
 
-    Texture aux = new Texture();
-    aux = Resources.Load("Textures/Numbers/" + number) as Texture2D; //#2
+    Texture aux = Resources.Load("Textures/Numbers/" + number) as Texture2D; //#2
     Material[] materials = _player.GetComponentInChildren<SkinnedMeshRenderer>().materials;
     int j=0;
     foreach(Material m in materials){
@@ -518,9 +517,8 @@ public class CoreGame : Photon.MonoBehaviour {
   private void ChoosePlayerSingle(int i,string name, string skin,string type,ref GameObject player) {
 
     if (i != 0) {
-      Texture aux = new Texture();
       // The skin attribute names the number texture that is drawn on the shirt.
-      aux = Resources.Load("Textures/Numbers/" + skin) as Texture2D; //#2
+      Texture aux = Resources.Load("Textures/Numbers/" + skin) as Texture2D; //#2
       Material[] materials = playersLocal[i-1].gameObject.GetComponentInChildren<SkinnedMeshRenderer>().materials;
       int j=0;
       foreach(Material m in materials){
@@ -545,8 +543,7 @@ public class CoreGame : Photon.MonoBehaviour {
 
   private void ChooseOponentSingle(int i,string name, string skin, string type,ref GameObject player){
     if(i!=0){
-      Texture aux = new Texture();
-      aux = Resources.Load("Textures/Numbers/" + skin) as Texture2D; //#2
+      Texture aux = Resources.Load("Textures/Numbers/" + skin) as Texture2D; //#2
       Material[] materials = playersVisit[i-1].gameObject.GetComponentInChildren<SkinnedMeshRenderer>().materials;
       int j=0;
       foreach(Material m in materials){
