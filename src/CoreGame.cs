@@ -167,10 +167,10 @@ public class CoreGame : Photon.MonoBehaviour {
       for(int i = 0;i < 4;++i) {
         GameObject go = null;
         if (PhotonNetwork.isMasterClient) {
-          go = (GameObject)PhotonNetwork.Instantiate("Player_Online", new Vector3(0, 0, 4), Quaternion.identity, 0);
+          go = PhotonNetwork.Instantiate("Player_Online", new Vector3(0, 0, 4), Quaternion.identity, 0);
           players.Add(go);
         } else {
-          go = (GameObject)PhotonNetwork.Instantiate("Player_Online", new Vector3(0, 0, -4), Quaternion.identity, 0);
+          go = PhotonNetwork.Instantiate("Player_Online", new Vector3(0, 0, -4), Quaternion.identity, 0);
           players.Add(go);
         }
         go.transform.position = onlinePostionPlayers[i];
@@ -192,7 +192,7 @@ public class CoreGame : Photon.MonoBehaviour {
       if (PhotonNetwork.isMasterClient) {
         // Only the master creates the networked ball; the other client picks up the copy that
         // arrived over the network.
-        GameObject ball = (GameObject)PhotonNetwork.Instantiate("Ball_Online", new Vector3(-2, 4, 1), Quaternion.identity, 0);
+        GameObject ball = PhotonNetwork.Instantiate("Ball_Online", new Vector3(-2, 4, 1), Quaternion.identity, 0);
         Ball = ball.GetComponent<Ball>();
       } else {
         Ball = (Ball)FindObjectOfType(typeof(Ball));
