@@ -92,9 +92,9 @@ public class MyCamera : MonoBehaviour
 		if (mBallStateManager.instance.GetState() == mBallStateManager.Ball_State.Owned) 
 		{
 			Vector3 localePos = camera.WorldToViewportPoint(mArenaController.instance.Ball.owner.transform.position);
-			Vector3 delta = camera.ViewportToWorldPoint(new Vector3(0.5f, 0.5f, localePos.z));
+			Vector3 centerPoint = camera.ViewportToWorldPoint(new Vector3(0.5f, 0.5f, localePos.z));
 			
-			Vector3 destination = camera.transform.position + (mArenaController.instance.Ball.owner.transform.position - delta);
+			Vector3 destination = camera.transform.position + (mArenaController.instance.Ball.owner.transform.position - centerPoint);
 			// The visitor's x range is -24.5..5, and z uses the same -1.5..1.5.
 			destination = new Vector3(Mathf.Clamp(destination.x, -24.5f, 5f), camera.transform.position.y, Mathf.Clamp(destination.z, -1.5f, 1.5f));
 			
@@ -103,9 +103,9 @@ public class MyCamera : MonoBehaviour
 		else
 		{
 			Vector3 localePos = camera.WorldToViewportPoint(mArenaController.instance.Ball.transform.position);
-			Vector3 delta = camera.ViewportToWorldPoint(new Vector3(0.5f, 0.5f, localePos.z));
+			Vector3 centerPoint = camera.ViewportToWorldPoint(new Vector3(0.5f, 0.5f, localePos.z));
 			
-			Vector3 destination = camera.transform.position + (mArenaController.instance.Ball.transform.position - delta);
+			Vector3 destination = camera.transform.position + (mArenaController.instance.Ball.transform.position - centerPoint);
 			destination = new Vector3(Mathf.Clamp(destination.x, -24.5f, 5f), camera.transform.position.y, Mathf.Clamp(destination.z, -1.5f, 1.5f));
 			
 			transform.position = Vector3.SmoothDamp (transform.position, destination, ref velocity, dampTime);
