@@ -35,15 +35,15 @@ public class mShopBoosterElement : MonoBehaviour
         //if so, we should not display a lock type message
         List<mContentItem> items = boosterData.GetAllItems();
         List<mPlayerEntry> players = boosterData.GetAllPlayers();
-        // This counts items and players in the pack that are still locked, despite the name. Zero
-        // means everything has been collected.
-        int unlockCounter = 0;
+        // This counts items and players in the pack that are still locked. Zero means everything
+        // has been collected.
+        int lockedCount = 0;
 
         for( int i = 0; i < items.Count; i++)
         {
             if(!mConstants.isIDUnlocked(items[i].mID))
             {
-                unlockCounter++;
+                lockedCount++;
             }
         }
 
@@ -51,13 +51,13 @@ public class mShopBoosterElement : MonoBehaviour
         {
             if(!mConstants.isIDUnlocked(players[i].mID))
             {
-                unlockCounter++;
+                lockedCount++;
             }
         }
 
         // A complete pack shows the locked colour but stays clickable if the pack itself is
         // unlocked, because OnClick does not check completion.
-        if( unlockCounter == 0)
+        if( lockedCount == 0)
         {
             mCost.text = "COMPLETE";
             background.color = lockedColor;
