@@ -39,10 +39,9 @@ public class PhotonView : UnityEngine.MonoBehaviour
     {
         get
         {
-            PhotonSim s = PhotonSim.S;
             if (!PhotonNetwork.inRoom) return true;
             if (owner_ == PhotonNetwork.player.ID) return true;
-            return (owner_ == 0 || s.FindPlayer(owner_) == null) && PhotonNetwork.isMasterClient;
+            return (owner_ == 0 || PhotonSim.S.FindPlayer(owner_) == null) && PhotonNetwork.isMasterClient;
         }
     }
 
