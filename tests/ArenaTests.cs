@@ -98,7 +98,7 @@ public class ArenaTests
         Assert.Equal(mArenaStateManager.InGameState.PLAYING, MatchState);
         Assert.True(Vector3.Distance(A.ballPosVis.position, A.Ball.transform.position) < 1.5f);
 
-        while (A.score_visiting < 5) A.Score_Goal(0, true);
+        while (A.score_visiting < mConstants.NUM_GOALS_TO_WIN) A.Score_Goal(0, true);
         Run("frames 2");
         Assert.Equal(mArenaStateManager.InGameState.GAME_AT_DONE_MENU, MatchState);
         Assert.Equal("DEFEAT", ui.heading_Text.text);
@@ -122,7 +122,7 @@ public class ArenaTests
     {
         ToArena(1);
         KickOff();
-        for (int i = 0; i < 5; i++) Run("call MatchUIController SCORE_CHEAT", "seconds 4.5");
+        for (int i = 0; i < mConstants.NUM_GOALS_TO_WIN; i++) Run("call MatchUIController SCORE_CHEAT", "seconds 4.5");
         Assert.Equal("VICTORY", MatchUIController.instance.heading_Text.text);
         Assert.Equal("Gained 100 Gold", MatchUIController.instance.offline_Gold_Text.text);
         Assert.Equal(100, PlayerPrefs.GetInt(mConstants.PLAYER_MONEY_ID));
@@ -137,7 +137,7 @@ public class ArenaTests
         Assert.Equal("Custom Team", MatchUIController.instance.Visitor_Name.text);
         Assert.NotSame(A.playersLocal[0].m_Data, A.playersVisit[0].m_Data);
         KickOff();
-        for (int i = 0; i < 5; i++) Run("call MatchUIController SCORE_CHEAT", "seconds 4.5");
+        for (int i = 0; i < mConstants.NUM_GOALS_TO_WIN; i++) Run("call MatchUIController SCORE_CHEAT", "seconds 4.5");
         Assert.Equal(100, PlayerPrefs.GetInt(mConstants.PLAYER_MONEY_ID));
     }
 
