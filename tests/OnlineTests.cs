@@ -12,7 +12,7 @@ public class OnlineTests
     static string FriendStatus { get { return mOnlineUI.instance.friend_Global_Text.text; } }
     static bool Logged(string part) { return PhotonRemote.Log.Any(l => l.Contains(part)); }
 
-    static void Host_(string room, int c0) { PhotonRemote.HostRoom(room, c0, null, LobbyType.SqlLobby, "Remote", RemoteCommands.DefaultLineUp()); }
+    static void RemoteHosts(string room, int c0) { PhotonRemote.HostRoom(room, c0, null, LobbyType.SqlLobby, "Remote", RemoteCommands.DefaultLineUp()); }
 
     /// <summary>A named player at the main menu with the online panel open.</summary>
     static void Panel()
@@ -82,7 +82,7 @@ public class OnlineTests
         Assert.Equal("P04", ui.portrait_4.sprite.name);
         Assert.Equal("Drew", ui.portrait_4_Text.text);
 
-        Host_("FAR", 3);
+        RemoteHosts("FAR", 3);
         MenuHost.Call("mOnlineUI ClickFreindsButton");
         MenuHost.Call("mOnlineUI ClickCreate");
         Assert.Equal("You must enter a name for your room", FriendStatus);
@@ -180,7 +180,7 @@ public class OnlineTests
     public void OnlineMatchAsNonMasterWithTheRemoteAsMaster()
     {
         Panel();
-        Host_("R1", 1);
+        RemoteHosts("R1", 1);
         MenuHost.Call("mOnlineUI OnClickRankedFindMatch");
         Host.Seconds(1);
         Assert.False(PhotonNetwork.isMasterClient);
@@ -236,9 +236,9 @@ public class OnlineTests
         {
             MenuHost.Named(MenuHost.NewDir());
             PlayerPrefs.SetInt("ONLINE_LEVEL", 10);
-            Host_("L7", 7);
-            Host_("L12", 12);
-            Host_("L9", 9);
+            RemoteHosts("L7", 7);
+            RemoteHosts("L12", 12);
+            RemoteHosts("L9", 9);
             MenuHost.Call("mMainMenuController ClickOnline");
             MenuHost.Call("mOnlineUI OnClickRankedFindMatch");
             Host.Frames(1);
