@@ -53,10 +53,10 @@ public class mLockerRoomCharacterSlot : MonoBehaviour,IDropHandler
     /// </summary>
     public void OnDrop(PointerEventData eventData)
     {
-        StartCoroutine(WaitThenReset());
+        StartCoroutine(WaitThenSwap());
     }
 
-    IEnumerator WaitThenReset()
+    IEnumerator WaitThenSwap()
     {
         // Waits at least 0.05 s of frame time, never a fixed number of frames.
         float t = 0f;
