@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public class mCharacterEventManager : MonoBehaviour {
-    const float _Shot_Height_Offset = 1f;
+    const float _Release_Point_Offset = 1f;
     public ParticleSystem sprintEffect;
     public mPlayerControl player;
     public AudioClip pass_sound;
@@ -286,7 +286,7 @@ public class mCharacterEventManager : MonoBehaviour {
         player.stateManager.SetState(mPlayerStateManager.Player_State.SHOOTING, true);
         Vector3 ball_Release_Point = target - player.transform.position;
         // Release point is 1 unit from the player toward the target, at a fixed height of 1.5.
-        ball_Release_Point = player.transform.position + (ball_Release_Point.normalized * _Shot_Height_Offset);
+        ball_Release_Point = player.transform.position + (ball_Release_Point.normalized * _Release_Point_Offset);
         ball_Release_Point = new Vector3(ball_Release_Point.x, 1.5f, ball_Release_Point.z);
         if (mArenaStateManager.instance.isOnline && player.photonView.isMine) {
             player.photonView.RPC("NETWORK_Shoot", PhotonTargets.Others, PhotonNetwork.time, target, ball_Release_Point, mArenaController.instance.Ball.Charge_Percent);
@@ -347,7 +347,7 @@ public class mCharacterEventManager : MonoBehaviour {
 
         player.stateManager.SetState(mPlayerStateManager.Player_State.PASSING, true);
         Vector3 ball_Release_Point = pass_Target.transform.position - player.transform.position;
-        ball_Release_Point = player.transform.position + (ball_Release_Point.normalized * _Shot_Height_Offset);
+        ball_Release_Point = player.transform.position + (ball_Release_Point.normalized * _Release_Point_Offset);
         ball_Release_Point = new Vector3(ball_Release_Point.x, 1.5f, ball_Release_Point.z);
         if (mArenaStateManager.instance.isOnline && player.photonView.isMine) {
             player.photonView.RPC("NETWORK_Pass", PhotonTargets.Others, pass_Target.onlinePlayerID, PhotonNetwork.time, ball_Release_Point);
