@@ -6,16 +6,16 @@ public class AskVisitShield : MonoBehaviour
 	
 	void Start () 
 	{
-		string shieldPlayedEnabled = PlayerPrefs.GetString("Visit");
-		if(shieldPlayedEnabled == string.Empty)
+		string visitTeam = PlayerPrefs.GetString("Visit");
+		if(visitTeam == string.Empty)
 		{
-			shieldPlayedEnabled = "Brazil";
+			visitTeam = "Brazil";
 		}
 		// The sprite whose asset name equals the stored "Visit" value, or "Brazil" when none is
 		// stored, replaces the renderer's sprite. If no sprite matches, the sprite stays as it was.
 		foreach(Sprite s in shields)
 		{
-			if(s.name == shieldPlayedEnabled)
+			if(s.name == visitTeam)
 			{
 				GetComponent<SpriteRenderer>().sprite = s;
 			}
