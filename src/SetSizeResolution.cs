@@ -14,7 +14,7 @@ public class SetSizeResolution : MonoBehaviour
 
 	private void ResizeGUI () 
 	{
-		float width, xscl, yscl, xwth;
+		float width, xscl, yscl;
 
 		float varw = GetComponent <GUITexture> ().pixelInset.width;
 		float varx = GetComponent <GUITexture> ().pixelInset.x;
@@ -25,11 +25,11 @@ public class SetSizeResolution : MonoBehaviour
 		float prop = varw/800;
 		
 		width = prop*Screen.width;
-		xwth = varx/800*Screen.width;
+		xscl = varx/800*Screen.width;
 		yscl = vary/600*Screen.height;
 
 		// The height is set to the scaled width, so the texture stays square.
-		GetComponent <GUITexture> ().pixelInset = new Rect (xwth, yscl, width, width);
+		GetComponent <GUITexture> ().pixelInset = new Rect (xscl, yscl, width, width);
 	}
 	
 	// Update is called once per frame
