@@ -161,8 +161,8 @@ public class mBallStateManager : MonoBehaviour
 		tackle_Ball_End_Pos = end_Pos;
 		tackle_Ball_Duration = duration;
 		tackle_Ball_End_Velo = after_Velo;
-		// SetState already turns on gravity and non-kinematic mode for Tackle_Drop, so that is
-		// applied after the call.
+		// SetState has no Tackle_Drop case, so gravity and non-kinematic mode are applied after
+		// the call.
 		SetState(Ball_State.Tackle_Drop, false);
 		mArenaController.instance.Ball.SetGravity(true);
 		mArenaController.instance.Ball.SetKinematic(false);

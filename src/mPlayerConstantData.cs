@@ -5,8 +5,8 @@ public class mPlayerConstantData : MonoBehaviour { // will be singleton script t
 
     public static mPlayerConstantData instance;
 
-	public List<GameObject> Player_Data = new List<GameObject>(); // extaggle prefabs with data, use to instantiate player for game,
-	public Dictionary<string, mPlayerEntry> Player_IDs = new Dictionary<string, mPlayerEntry>(); // keys make dive to prefab
+	public List<GameObject> Player_Data = new List<GameObject>(); // prefabs with data, use to instantiate player for game,
+	public Dictionary<string, mPlayerEntry> Player_IDs = new Dictionary<string, mPlayerEntry>(); // keys lead to the prefab's entry
     public List<mPlayerEntry> player_Entrys = new List<mPlayerEntry>();
 
     public List<Sprite> Character_Portraits = new List<Sprite>();
